@@ -1,0 +1,70 @@
+using System;
+using System.Collections;
+using DG.Tweening;
+using UnityEngine;
+
+// Token: 0x02000266 RID: 614
+public class Hat : MonoBehaviour
+{
+	// Token: 0x06001A42 RID: 6722 RVA: 0x00016C9A File Offset: 0x00014E9A
+	private void Awake()
+	{
+		this.OriginalPosition = base.transform.localPosition;
+	}
+
+	// Token: 0x06001A43 RID: 6723 RVA: 0x00016CAD File Offset: 0x00014EAD
+	private void OnDisable()
+	{
+		// The coroutine starts new tweens in a loop, so it must be stopped before the tweens are
+		// killed or it would start them again.
+		if (this.animationRoutine != null)
+		{
+			base.StopCoroutine(this.animationRoutine);
+			this.animationRoutine = null;
+		}
+		base.transform.DOKill(true);
+		base.transform.localPosition = this.OriginalPosition;
+	}
+
+	// Token: 0x06001A44 RID: 6724 RVA: 0x00016CD2 File Offset: 0x00014ED2
+	private void OnEnable()
+	{
+		this.animationRoutine = base.StartCoroutine(this.AnimateHat());
+	}
+
+	// Token: 0x06001A45 RID: 6725 RVA: 0x000C9218 File Offset: 0x000C7418
+	public void Update()
+	{
+		// The line runs from a point off the parent to the point below TeiaPonto.
+		this.Teia.SetPosition(0, GameUtils.Translate(base.transform.parent.position, 5, 30, 0));
+		this.Teia.SetPosition(1, GameUtils.Translate(this.TeiaPonto.transform.position, 0, -10, 0));
+	}
+
+	// Token: 0x06001A46 RID: 6726 RVA: 0x00016CE1 File Offset: 0x00014EE1
+	private IEnumerator AnimateHat()
+	{
+		base.transform.DOLocalRotate(new Vector3(0f, 0f, -5f), 1.5f, RotateMode.Fast).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetDelay(0.5f);
+		for (;;)
+		{
+			// The relative moves of -30 and +30 cancel out, so each loop ends where it began.
+			base.transform.DOLocalMoveY(-30f, 2f, false).SetRelative(true).SetEase(Ease.OutBounce);
+			yield return new WaitForSeconds(0.5f);
+			yield return new WaitForSeconds(1.6f);
+			// Random.Range with ints leaves out the top value, so this waits 3 to 9 whole seconds.
+			yield return new WaitForSeconds((float)UnityEngine.Random.Range(3, 10));
+			base.transform.DOLocalMoveY(30f, 2f, false).SetRelative(true).SetEase(Ease.InOutSine);
+			yield return new WaitForSeconds((float)UnityEngine.Random.Range(2, 5));
+		}
+	}
+
+	// Token: 0x04001EBF RID: 7871
+	public LineRenderer Teia;
+
+	// Token: 0x04001EC0 RID: 7872
+	public GameObject TeiaPonto;
+
+	// Token: 0x04001EC1 RID: 7873
+	public Vector3 OriginalPosition;
+
+	private Coroutine animationRoutine;
+}
