@@ -142,7 +142,7 @@ public class Board : MonoBehaviour
         TokenList.Clear();
 
         // Sets the imp growth interval from difficulty: 2 moves on easy, 1 otherwise.
-        MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == Difficulty.dEasy ? MovementsToGrowImpCasual : MovementsToGrowImpExpert;
+        MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == Difficulty.Casual ? MovementsToGrowImpCasual : MovementsToGrowImpExpert;
     }
 
     public void LoadBackground()
@@ -185,7 +185,7 @@ public class Board : MonoBehaviour
             {
                 // The counter is reset before growing. Easy difficulty needs 2 valid moves per
                 // growth and the other settings need 1.
-                MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == Difficulty.dEasy ? MovementsToGrowImpCasual : MovementsToGrowImpExpert;
+                MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == Difficulty.Casual ? MovementsToGrowImpCasual : MovementsToGrowImpExpert;
 
                 CresceImp();
             }
@@ -290,9 +290,9 @@ public class Board : MonoBehaviour
         {
             if (Tab.Token != null)
             {
-                // This relies on PowerUp01 to PowerUp04 being consecutive in the enum. A type
+                // This relies on PowerUp01 to PowerUp03B being consecutive in the enum. A type
                 // declared between them would also count as a power-up here.
-                if (Tab.Token.Info.TipoToken >= TipoToken.PowerUp01 && Tab.Token.Info.TipoToken <= TipoToken.PowerUp04 && !Tab.Token.Blocked && !Tab.Token.Morrendo)
+                if (Tab.Token.Info.TipoToken >= TipoToken.PowerUp01 && Tab.Token.Info.TipoToken <= TipoToken.PowerUp03B && !Tab.Token.Blocked && !Tab.Token.Morrendo)
                 {
                     Tab.Token.Mata();
 

@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
+using TWD.UI;
 
 /// <summary>
 /// A single board cell. It owns at most one Token at a time, and a null Token means the cell is
@@ -572,7 +573,7 @@ public class BoardTab : MonoBehaviour
     /// Any token already here is despawned first. Spawning makes the cell visible and resets the
     /// board's last-spawn timer.
     /// </summary>
-    public Token SpawnToken(bool FadeIn, TipoToken _tipo, Sprite LevelItemSprite = null)
+    public Token SpawnToken(bool FadeIn = false, TipoToken _tipo = TipoToken.Token, Sprite LevelItemSprite = null)
     {
         if (Token != null)
         {
@@ -730,7 +731,7 @@ public class BoardTab : MonoBehaviour
             SpawnToken(false, TipoToken.Lock4);
         }
 
-        if (_save.TipoToken == TipoToken.Token && _save.PresoPattern == Token.PatternType.None)
+        if (_save.TipoToken == TipoToken.Token && _save.PresoPattern == TabObstacle.None)
         {
             SpawnToken(false, TipoToken.Token);
             Token.TrocaTipo(_save.Token);
@@ -745,7 +746,7 @@ public class BoardTab : MonoBehaviour
 
         // A pattern-bound token needs a token to sit on. An empty cell gets a plain one, and only
         // fixed tokens keep their saved kind.
-        if (_save.PresoPattern != Token.PatternType.None)
+        if (_save.PresoPattern != TabObstacle.None)
         {
             if (Token == null)
             {

@@ -25,8 +25,8 @@ public class HelpBonusPowerUp : MonoBehaviour
     private void OnEnable() {
 
         foreach (Token _token in Board.board.TokenList) {
-            // Counts every TokenName at or after tpPowerUpVerticalTurbo as a power-up.
-            if ((int)_token.Info.TipoToken >= (int)TokenName.tpPowerUpVerticalTurbo) {
+            // Counts every TipoToken at or after PowerUp01 as a power-up.
+            if ((int)_token.Info.TipoToken >= (int)TipoToken.PowerUp01) {
                 _token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
                 foreach (Transform _child in _token.transform.GetComponentsInChildren<Transform>()) {
                     _child.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -44,7 +44,7 @@ public class HelpBonusPowerUp : MonoBehaviour
 
     private void OnDisable() {
         foreach (Token _token in Board.board.TokenList) {
-            if ((int)_token.Info.TipoToken >= (int)TokenName.tpPowerUpVerticalTurbo) {
+            if ((int)_token.Info.TipoToken >= (int)TipoToken.PowerUp01) {
                 _token.gameObject.layer = LayerMask.NameToLayer("Board");
                 foreach (Transform _child in _token.transform.GetComponentsInChildren<Transform>()) {
                     _child.gameObject.layer = LayerMask.NameToLayer("Board");

@@ -3,6 +3,7 @@ using MoreMountains.NiceVibrations;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using TWD.UI;
 
 
 public class LevelInterface : MonoBehaviour
@@ -148,7 +149,7 @@ public class LevelInterface : MonoBehaviour
 
 
 
-                                Dialogs.ShowDialog(Main.main.Player.SaveData.Difficulty == global::Difficulty.ddCasual ? formHelpBonusPowerUpCasual : formHelpBonusPowerUpExpert);
+                                Dialogs.ShowDialog(Main.main.Player.SaveData.Difficulty == global::Difficulty.Casual ? formHelpBonusPowerUpCasual : formHelpBonusPowerUpExpert);
 
                             }
 

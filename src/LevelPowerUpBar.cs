@@ -151,12 +151,12 @@ public class LevelPowerUpBar : MonoBehaviour
                         case LevelPowerUps.Hammer:
                             {
                                 // Hammer targets only obstacles: rock, gate, metal, chain or ice
-                                // patterns, or any type from Chain1 to Chain4 in enum order.
+                                // patterns, or any type from Bigrock_01 to Bigrock_08 in enum order.
                                 if (TokenEmFoco.Info.TipoToken == TipoToken.Rock || 
                                     TokenEmFoco.Info.TipoToken == TipoToken.Gate || 
                                     TokenEmFoco.Info.TipoToken == TipoToken.Metal ||
                                     TokenEmFoco.PresoPattern == TabObstacle.Chain || TokenEmFoco.PresoPattern == TabObstacle.Ice ||
-                                    (TokenEmFoco.Info.TipoToken >= TipoToken.Chain1 && TokenEmFoco.Info.TipoToken <= TipoToken.Chain4))
+                                    (TokenEmFoco.Info.TipoToken >= TipoToken.Bigrock_01 && TokenEmFoco.Info.TipoToken <= TipoToken.Bigrock_08))
                                 {                                  
                                     TokensAfetados.Add(TokenEmFoco);
 
@@ -171,7 +171,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                             // are not included here.
                                             if (T.Info.TipoToken == TipoToken.Rock ||
                                                  T.Info.TipoToken == TipoToken.Gate ||
-                                                (T.Info.TipoToken >= TipoToken.Chain1 && T.Info.TipoToken <= TipoToken.Chain4))
+                                                (T.Info.TipoToken >= TipoToken.Bigrock_01 && T.Info.TipoToken <= TipoToken.Bigrock_08))
                                             {
                                                 TokensAfetados.Add(T);
                                             }
@@ -183,7 +183,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                         {
                                             if (T.Info.TipoToken == TipoToken.Rock ||
                                                  T.Info.TipoToken == TipoToken.Gate ||
-                                                (T.Info.TipoToken >= TipoToken.Chain1 && T.Info.TipoToken <= TipoToken.Chain4))
+                                                (T.Info.TipoToken >= TipoToken.Bigrock_01 && T.Info.TipoToken <= TipoToken.Bigrock_08))
                                             {
                                                 TokensAfetados.Add(T);
                                             }
@@ -198,7 +198,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                         {
                                             if (T.Info.TipoToken == TipoToken.Rock ||
                                                  T.Info.TipoToken == TipoToken.Gate ||
-                                                (T.Info.TipoToken >= TipoToken.Chain1 && T.Info.TipoToken <= TipoToken.Chain4))
+                                                (T.Info.TipoToken >= TipoToken.Bigrock_01 && T.Info.TipoToken <= TipoToken.Bigrock_08))
                                             {
                                                 TokensAfetados.Insert(0, T);
                                             }
@@ -210,7 +210,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                         {
                                             if (T.Info.TipoToken == TipoToken.Rock ||
                                                 T.Info.TipoToken == TipoToken.Gate ||
-                                               (T.Info.TipoToken >= TipoToken.Chain1 && T.Info.TipoToken <= TipoToken.Chain4))
+                                               (T.Info.TipoToken >= TipoToken.Bigrock_01 && T.Info.TipoToken <= TipoToken.Bigrock_08))
                                             {
                                                 TokensAfetados.Add(T);
                                             }

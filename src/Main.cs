@@ -44,6 +44,49 @@ public static class PublisherAndLanguageExternsions
         Publisher.Valdefen,
         Publisher.Zallelio
     };
+
+    // AutoDetect vira a lingua do sistema quando suportada, senao English
+    static GameLanguage Detected(this GameLanguage language)
+    {
+        if (language != GameLanguage.AutoDetect)
+            return language;
+
+        foreach (GameLanguage item in ListLanguages)
+            if (item.ToString() == Application.systemLanguage.ToString())
+                return item;
+
+        return GameLanguage.English;
+    }
+
+    // Codigo da lingua, o nome do arquivo de traducao em StreamingAssets
+    public static string AsLanguageCode(this GameLanguage language)
+    {
+        switch (language.Detected())
+        {
+            case GameLanguage.French: return "fr";
+            case GameLanguage.German: return "de";
+            case GameLanguage.Spanish: return "es";
+            case GameLanguage.Dutch: return "nl";
+            case GameLanguage.Italian: return "it";
+            case GameLanguage.Portuguese: return "pt";
+            default: return "en";
+        }
+    }
+
+    // Nome da lingua no I2 Localization
+    public static string AsLanguageName(this GameLanguage language)
+    {
+        switch (language.Detected())
+        {
+            case GameLanguage.French: return "French";
+            case GameLanguage.German: return "German";
+            case GameLanguage.Spanish: return "Spanish";
+            case GameLanguage.Dutch: return "Dutch";
+            case GameLanguage.Italian: return "Italian";
+            case GameLanguage.Portuguese: return "Portuguese (Brazil)";
+            default: return "English (United States)";
+        }
+    }
 }
 
 [Serializable]
@@ -743,7 +786,7 @@ public class MainBase : MonoBehaviour
     /// Seta o tempo de bloqueio de UI
     /// </summary>
     /// <param name="f"></param>
-    public void SetBlockedUITickCount(float f)
+    public void SetBlockedUITickCount(float f = 1f)
     {
         // Only extends the block and never shortens it. With 0.3 s remaining, a request for 0.1 s
         // leaves 0.3 s.

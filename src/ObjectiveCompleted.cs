@@ -2,6 +2,7 @@ using UnityEngine;
 using TMPro;
 using DG.Tweening;
 using UnityEngine.UI;
+using TWD.UI;
 
 public class ObjectiveCompleted : MonoBehaviour
 {

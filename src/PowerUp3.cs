@@ -37,7 +37,7 @@ public class PowerUp3 : MonoBehaviour
 
             // Plain unlocked tokens fade and are removed directly; others go through the tab break
             // or the normal kill path.
-            if (Token.Info.TipoToken == TipoToken.Token && Token.PresoPattern == PatterCode.pcNone)
+            if (Token.Info.TipoToken == TipoToken.Token && Token.PresoPattern == TabObstacle.None)
             {   
                 // Blocked stops other triggers and effects from handling the token during its
                 // fade.

@@ -63,7 +63,7 @@ public class StoreButton : MonoBehaviour
         }
 
         SchoolScreen.instance.ArrowFirstItem.gameObject.SetActive(false);
-        SchoolScreen.instance.Buy(this);
+        SchoolScreen.instance.Buy(this, transform.position);
     }
 
     public void ShakePadLock(float Strength = 5)

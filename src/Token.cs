@@ -7,6 +7,7 @@ using DG.Tweening;
 using UnityEngine.UI;
 using TMPro;
 using DarkTonic.MasterAudio;
+using TWD.UI;
 public class Token : MonoBehaviour
 {
     [Header("Config")]
@@ -209,7 +210,7 @@ public class Token : MonoBehaviour
                     tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha + 1));
                     tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha + 1));
 
-                    if (Main.main.Player.SaveData.Difficulty == MainSaveDifficulty.Easy)
+                    if (Main.main.Player.SaveData.Difficulty == Difficulty.Casual)
                     {
                         tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 2, Anexasdoem.Linha - 2));
                         tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 2, Anexasdoem.Linha - 2));
@@ -1602,7 +1603,7 @@ public class Token : MonoBehaviour
 
         // Five or more tokens make a power-up; on Easy four are enough. Matches with a power-up or
         // a trapped token score as normal.
-        if ((TokensAMatar.Count == 4 && Main.main.Player.SaveData.Difficulty == MainSaveDifficulty.Easy) || TokensAMatar.Count >= 5)
+        if ((TokensAMatar.Count == 4 && Main.main.Player.SaveData.Difficulty == Difficulty.Casual) || TokensAMatar.Count >= 5)
         {
             if (!TemPowerUp(TokensAMatar) && !TemPreso(TokensAMatar))
             {

@@ -43,9 +43,9 @@ public class TokenSelecionadoEffect : MonoBehaviour
     {   
         if (Token != null)
         {
-            // Only Blocked1..Blocked4 tokens swap sprite and key: the sprite shows while selected,
+            // Only Key1..Key4 tokens swap sprite and key: the sprite shows while selected,
             // the key when not.
-            if (Token.Info.TipoToken >= TipoToken.Blocked1 && Token.Info.TipoToken <= TipoToken.Blocked4)
+            if (Token.Info.TipoToken >= TipoToken.Key1 && Token.Info.TipoToken <= TipoToken.Key4)
             {
                 Token.tokenSprite.enabled = Active;
                 Token.Key.gameObject.SetActive(!Active);

@@ -39,7 +39,7 @@ public class formLevelCompleted : MonoBehaviour {
 
         // The coroutine runs at once up to its first wait, so rating and saving finish before the
         // labels below are reset.
-        StartCoroutine("DoTheMagic", .5f);
+        StartCoroutine("DoTheMagic");
 
         instance = this;
         // The translated title gets the current level as its {0} value.

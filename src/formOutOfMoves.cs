@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using TMPro;
+using TWD.UI;
 
 /// <summary>
 /// Dialog shown when moves run out, where 500 coins buy ten more moves.

@@ -101,7 +101,7 @@ public class interfaceOptions : MonoBehaviour
                 break;
         }
         // Any difficulty other than dfCasual is shown as "expert".
-        labelDifficulty.text = I2.Loc.LocalizationManager.GetTranslation((Main.main.Player.SaveData.Difficulty == Difficulty.dfCasual) ? "casual" : "expert");
+        labelDifficulty.text = I2.Loc.LocalizationManager.GetTranslation((Main.main.Player.SaveData.Difficulty == Difficulty.Casual) ? "casual" : "expert");
     }
 
     public void UpdateFlagSprite()

@@ -51,7 +51,7 @@ namespace TWD.UI
             {
                 // The token is unblocked before Burn or Mata runs.
                 this.Token.Blocked = false;
-                if ((this.Token.Info.TipoToken == TipoToken.Token) && (this.Token.PresoPattern == PresoPattern.Nenhum))
+                if ((this.Token.Info.TipoToken == TipoToken.Token) && (this.Token.PresoPattern == TabObstacle.None))
                 {
                     this.Token.Burn();
                 }

@@ -1,0 +1,81 @@
+// The scenes of the build, each built in code: only the objects and links that the game's code looks up.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using TMPro;
+
+public static partial class Scenes
+{
+    static bool registered;
+
+    public static void RegisterAll()
+    {
+        if (registered) return;
+        registered = true;
+        SceneManager.Register("publisher", Publisher);
+        SceneManager.Register("splash", Splash);
+        SceneManager.Register("loading", LoadingScene);
+        SceneManager.Register("mainmenu", MainMenuScene);
+        FormPrefabs();
+        RegisterMore();
+    }
+
+    static partial void RegisterMore();
+
+    // The first scene: the publisher splash, and Main with its Config, canvas, cursor and loading panel (kept across scenes).
+    static void Publisher()
+    {
+        var main = Build.Add<Main>("Main");
+        main.Config = new GameConfig { FullGame = false, Demo = true, LevelEditor = Host.Editor };
+        main.SaveData = new SaveData { UnlockedGame = false };
+        main.gameObject.AddComponent<DarkTonic.MasterAudio.MasterAudio>();
+        var canvas = Build.Add<Canvas>("Canvas", main.transform);
+        main.Canvas = canvas;
+        main.BlackFront = Build.Add<Image>("BlackFront", canvas.transform, false);
+        main.BlockUI = (RectTransform)Build.Obj("BlockUI", canvas.transform, false).transform;
+        var version = Build.Obj("VersionPanel", canvas.transform, false);
+        main.BuildVersion = Build.Add<TextMeshProUGUI>("BuildVersion", version.transform);
+        main.BuildFPS = Build.Add<TextMeshProUGUI>("BuildFPS", version.transform);
+        main.GameCursor = Build.Add<GameCursor>("GameCursor", canvas.transform);
+        main.GameCursor.Image = main.GameCursor.gameObject.AddComponent<Image>();
+        Build.Add<ParticleSystem>("Trail", main.GameCursor.transform);
+        main.Loading = Build.Add<Loading>("Loading", canvas.transform);
+        main.Loading.CanvasGroup = main.Loading.gameObject.AddComponent<CanvasGroup>();
+        MainDialogs(main, canvas.transform);
+
+        var splash = Build.Add<PublisherSplash>("PublisherSplash");
+        var black = Build.Obj("Black", splash.transform);
+        black.AddComponent<SpriteRenderer>();
+        splash.Black = black.AddComponent<SpriteFadeInOut>();
+        splash.SplashSprites = Build.Add<SpriteRenderer>("SplashSprites", splash.transform);
+        var camera = Build.Add<Camera>("Main Camera");
+        camera.tag = "MainCamera";
+    }
+
+    static partial void MainDialogsMore(Main main, Transform canvas);
+    static void MainDialogs(Main main, Transform canvas) { MainDialogsMore(main, canvas); }
+
+    static void Splash()
+    {
+        var splash = Build.Add<Splash>("Splash");
+        splash.Logo = Build.Add<SpriteRenderer>("Logo", splash.transform);
+        Build.Add<Camera>("Main Camera").tag = "MainCamera";
+    }
+
+    static void LoadingScene()
+    {
+        Build.Add<LoadingScreen>("LoadingScreen");
+        Build.Add<Camera>("Main Camera").tag = "MainCamera";
+    }
+
+    // The dialogs Main places under its canvas at start-up.
+    static void FormPrefabs()
+    {
+        Build.Prefab("Prefabs/formOptions", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); OptionsForm(root); });
+        Build.Prefab("Prefabs/formQuitGame", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); root.AddComponent<formQuitGame>(); });
+        Build.Prefab("Prefabs/formExtras", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); });
+    }
+
+    static partial void OptionsFormMore(GameObject root);
+    static void OptionsForm(GameObject root) { OptionsFormMore(root); }
+}

@@ -1,0 +1,4 @@
+// Namespace do editor de niveis (ButtonSaveLoad.cs faz using dele)
+namespace GameEditor
+{
+}
