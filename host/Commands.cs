@@ -45,8 +45,15 @@ public static partial class Host
         Settle();
     }
 
-    static partial void ExecMoreImpl(string command, string[] args, ref bool handled);
-    static bool ExecMore(string command, string[] args) { bool handled = false; ExecMoreImpl(command, args, ref handled); return handled; }
+    // Commands and show lines that a scene's file adds (board input, the grid...), registered from its Register method.
+    public static readonly Dictionary<string, Action<string[]>> MoreCommands = new Dictionary<string, Action<string[]>>();
+    public static readonly List<Action> ShowHooks = new List<Action>();
+    static bool ExecMore(string command, string[] args)
+    {
+        if (!MoreCommands.TryGetValue(command, out var run)) return false;
+        run(args);
+        return true;
+    }
 
     static List<string> Split(string line)
     {
@@ -155,6 +162,5 @@ public static partial class Host
         return true;
     }
 
-    static partial void ShowMoreImpl();
-    static void ShowMore() { ShowMoreImpl(); }
+    static void ShowMore() { foreach (var hook in ShowHooks) hook(); }
 }

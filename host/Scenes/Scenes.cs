@@ -17,10 +17,10 @@ public static partial class Scenes
         SceneManager.Register("loading", LoadingScene);
         SceneManager.Register("mainmenu", MainMenuScene);
         FormPrefabs();
-        RegisterMore();
+        // Each scene file registers its own scenes, prefabs and commands in a static Register... method.
+        foreach (var m in typeof(Scenes).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+            if (m.Name.StartsWith("Register") && m.Name != "RegisterAll" && m.GetParameters().Length == 0) m.Invoke(null, null);
     }
-
-    static partial void RegisterMore();
 
     // The first scene: the publisher splash, and Main with its Config, canvas, cursor and loading panel (kept across scenes).
     static void Publisher()
