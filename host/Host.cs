@@ -45,7 +45,7 @@ public static partial class Host
     }
 
     // Runs frames until no scene load is under way, then a little more so that the screen settles.
-    public static void Settle(float extra = 0.5f)
+    public static void Settle(float extra = 1f)
     {
         float limit = 120f;
         while (Busy && limit > 0 && !Finished) { EngineLoop.RunFor(0.1f); limit -= 0.1f; }

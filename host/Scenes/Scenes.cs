@@ -41,6 +41,8 @@ public static partial class Scenes
         Build.Add<ParticleSystem>("Trail", main.GameCursor.transform);
         main.Loading = Build.Add<Loading>("Loading", canvas.transform);
         main.Loading.CanvasGroup = main.Loading.gameObject.AddComponent<CanvasGroup>();
+        main.Loading.label = Build.Add<TextMeshProUGUI>("label", main.Loading.transform);
+        main.Loading.FillBar = Build.Add<Image>("FillBar", main.Loading.transform);
         MainDialogs(main, canvas.transform);
 
         var splash = Build.Add<PublisherSplash>("PublisherSplash");

@@ -16,7 +16,7 @@ namespace UnityEngine
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return Cloner.Fields(objectType, null).Reverse().Where(f => Cloner.IsSerialized(f) && Storable(f.FieldType)).Cast<MemberInfo>().ToList();
+                return Cloner.Fields(objectType, null).GroupBy(f => f.DeclaringType).Reverse().SelectMany(g => g).Where(f => Cloner.IsSerialized(f) && Storable(f.FieldType)).Cast<MemberInfo>().ToList();
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
