@@ -108,9 +108,11 @@ public static partial class Host
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    // Presses the Button on the object of that name.
+    // Presses the Button, or flips the Toggle, on the object of that name.
     public static void Click(string objectName)
     {
+        var toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().LastOrDefault(t => t.gameObject.name == objectName);
+        if (toggle != null) { if (toggle.IsInteractable()) toggle.isOn = !toggle.isOn; return; }
         var button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.gameObject.name == objectName)
                      ?? throw new ArgumentException("no active button " + objectName);
         button.Press();

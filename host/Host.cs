@@ -15,11 +15,14 @@ public static partial class Host
         string first = "publisher";
         int seed = 0;
         Editor = false;
+        Options.StartScene = null;
+        Options.Publisher = Publisher.GarriTix;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--editor") Editor = true;
             else if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
-            else if (args[i] == "--scene" && i + 1 < args.Length) first = args[++i];
+            else if (args[i] == "--scene" && i + 1 < args.Length) first = Options.StartScene = args[++i];
+            else if (args[i] == "--publisher" && i + 1 < args.Length) Options.Publisher = (Publisher)Enum.Parse(typeof(Publisher), args[++i], true);
         }
         // A desktop has a Documents folder: the game's save folder lives under it.
         var home = Environment.GetEnvironmentVariable("HOME");
@@ -52,7 +55,7 @@ public static partial class Host
         if (!Finished) EngineLoop.RunFor(extra);
     }
 
-    public static class Options { public static string StartScene; }
+    public static class Options { public static string StartScene; public static Publisher Publisher; }
 
     // Waits as a player would while the game blocks input (Main.BlockUI), at most a few seconds.
     public static void WaitForInput()
@@ -69,6 +72,7 @@ public static partial class Host
         LoadingScreen.LoadingNow = false;
         LoadingScreen.LevelToLoad = "mainmenu";
         Loading.instance = null;
+        MapDialog.ShowingDialog = false;
         EngineLoop.QuitRequested = false;
         Time.timeScale = 1;
     }

@@ -370,6 +370,8 @@ public class Board : MonoBehaviour
         Statistics.MovementsOnLevelCompleted = Statistics.Movements;
         Statistics.TimeLeftOnLevelCompleted = Info.TimeLimit - (int)Statistics.TimePlaying;
         Statistics.TimeOnLevelCompleted = (int)Statistics.TimePlaying;
+
+        StartCoroutine(GenerateBonusPowerUpFromRemainingMovesLevelCompleted());
     }
 
     public IEnumerator GenerateBonusPowerUpFromRemainingMovesLevelCompleted()
@@ -711,6 +713,7 @@ public class Board : MonoBehaviour
             { "Score", Statistics.Score },
             { "Stars", Statistics.Stars }
         });
+        RateControl.LogEvent();
     }
 
     public void VerificaCombinadosCom()
@@ -1182,8 +1185,8 @@ public class Board : MonoBehaviour
 
                 vai = !_Tab.IsInvisibleOrLocked();
                 vai &= _Tab.TemAlgo();
-                vai &= _Tab.Token.PodeCair();
-                vai &= _Tab.Token.Info.PodeCair;
+                vai = vai && _Tab.Token.PodeCair();
+                vai = vai && _Tab.Token.Info.PodeCair;
             }
         }
         catch

@@ -292,6 +292,8 @@ public class BaseSaveData
     private float _MusicVolume;
     private float _SfxVolume;
     private bool _ShowHelp;
+    private bool _ShowHint;
+    private string _GameLanguage;
     
     /// <summary>
     /// Indica qual o nivel de volume do som
@@ -341,6 +343,11 @@ public class BaseSaveData
 
         // DificuldadE
         _Difficulty = Main.main.Player.SaveData.Difficulty;
+
+        // Ajuda, dica e idioma
+        _ShowHelp = Main.main.Player.SaveData.ShowHelp;
+        _ShowHint = Main.main.Player.SaveData.ShowHint;
+        _GameLanguage = GameLanguage;
     }
 
     /// <summary>
@@ -375,6 +382,12 @@ public class BaseSaveData
 
         // DificuldadE
         Main.main.Player.SaveData.Difficulty = _Difficulty;
+
+        // Ajuda, dica e idioma
+        Main.main.Player.SaveData.ShowHelp = _ShowHelp;
+        Main.main.Player.SaveData.ShowHint = _ShowHint;
+        GameLanguage = _GameLanguage;
+        LocalizationManager.CurrentLanguage = GameLanguage;
 
         // Going through the setters applies the restored values to the screen, cursor and
         // SaveData. SetFullScreen also schedules a resolution change. Backup and Restore both read

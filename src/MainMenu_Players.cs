@@ -104,6 +104,20 @@ public class MainMenu_Players : MonoBehaviour
         deleteplayertext.text = string.Format(I2.Loc.LocalizationManager.GetTranslation("areyousuredeleteplayer"), Main.main.SaveData.playerList[SelectedIndex].SaveData.Name);
         Dialogs.ShowDialog(dialogDeletePlayer);
     }
+
+    /// <summary>
+    /// Yes on dialogDeletePlayer: removes the chosen player; the active player stays active, or the
+    /// first one becomes active when the active one was removed.
+    /// </summary>
+    public void DeletePlayerOk()
+    {
+        var active = Main.main.Player;
+        Main.main.SaveData.playerList.RemoveAt(SelectedIndex);
+        Main.main.SaveData.ActivePlayerIndex = Mathf.Max(0, Main.main.SaveData.playerList.IndexOf(active));
+        Dialogs.CloseDialog(dialogDeletePlayer);
+        UpdatePlayerList();
+        Main.main.Save();
+    }
     void FixedUpdate()
     {
     }

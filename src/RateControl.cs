@@ -54,6 +54,12 @@ public class RateControl : MonoBehaviour
 
     void Awake()
     {
+        instance = this;
+        EventCount = PlayerPrefs.GetInt("EventCount");
+        StartCount = PlayerPrefs.GetInt("StartCount");
+        DontAsk = PlayerPrefs.GetInt("DontAsk") == 1;
+        ShowCount = PlayerPrefs.GetInt("ShowCount");
+        LastVersionRated = PlayerPrefs.GetString("LastVersionRated");
     }
 
     /// <summary>
@@ -81,6 +87,8 @@ public class RateControl : MonoBehaviour
 
     void Start()
     {
+        LogStart();
+        StartCoroutine(CheckRateScreen());
     }
 
     void Update()

@@ -679,7 +679,7 @@ public class Token : MonoBehaviour
             return;
         }
         // Tapping a selected power-up a second time sets it off in place, with no swap.
-        if (Info.TipoToken >= TipoToken.PowerUp03A && Info.TipoToken <= TipoToken.PowerUp02 && _LastTokenTouched == this)
+        if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B && _LastTokenTouched == this)
         {
             ExplodePowerUp();
         }
@@ -797,15 +797,15 @@ public class Token : MonoBehaviour
         FazendoSwapCom.DOKill(true);
         if (CombinandoComTotal == 0 && FazendoSwapCom.CombinandoComTotal == 0)
         {
-            if (Info.TipoToken >= TipoToken.PowerUp03A && Info.TipoToken <= TipoToken.PowerUp02)
+            if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B)
             {
                 ExplodePowerUp();
-                if (FazendoSwapCom.Info.TipoToken >= TipoToken.PowerUp03A && FazendoSwapCom.Info.TipoToken <= TipoToken.PowerUp02)
+                if (FazendoSwapCom.Info.TipoToken >= TipoToken.PowerUp01 && FazendoSwapCom.Info.TipoToken <= TipoToken.PowerUp03B)
                 {
                     FazendoSwapCom.ExplodePowerUp();
                 }
             }
-            else if (FazendoSwapCom.Info.TipoToken >= TipoToken.PowerUp03A && FazendoSwapCom.Info.TipoToken <= TipoToken.PowerUp02)
+            else if (FazendoSwapCom.Info.TipoToken >= TipoToken.PowerUp01 && FazendoSwapCom.Info.TipoToken <= TipoToken.PowerUp03B)
             {
                 FazendoSwapCom.ExplodePowerUp();
             }
@@ -819,11 +819,11 @@ public class Token : MonoBehaviour
         }
         else
         {
-            if (Info.TipoToken >= TipoToken.PowerUp03A && Info.TipoToken <= TipoToken.PowerUp02)
+            if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B)
             {
                 ExplodePowerUp();
             }
-            if (FazendoSwapCom.Info.TipoToken >= TipoToken.PowerUp03A && FazendoSwapCom.Info.TipoToken <= TipoToken.PowerUp02)
+            if (FazendoSwapCom.Info.TipoToken >= TipoToken.PowerUp01 && FazendoSwapCom.Info.TipoToken <= TipoToken.PowerUp03B)
             {
                 FazendoSwapCom.ExplodePowerUp();
             }
@@ -1502,7 +1502,7 @@ public class Token : MonoBehaviour
             Alpha = 1f;
         }
         // AnimandoTween blocks focusing and falling until the grow tween ends.
-        if (_tipo >= TipoToken.PowerUp03A && _tipo <= TipoToken.PowerUp02)
+        if (_tipo >= TipoToken.PowerUp01 && _tipo <= TipoToken.PowerUp03B)
         {
             AnimandoTween = true;
 
@@ -1538,7 +1538,7 @@ public class Token : MonoBehaviour
         {
             Board.board.TotalTokensLivres++;
         }
-        if (Info.TipoToken >= TipoToken.PowerUp03A && Info.TipoToken <= TipoToken.PowerUp02)
+        if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B)
         {
             tokenSprite.sortingOrder = 6;
         }
@@ -1719,7 +1719,7 @@ public class Token : MonoBehaviour
     {
         foreach (Token Tok in tokensAMatar)
         {
-            if (Tok.Info.TipoToken >= TipoToken.PowerUp03A && Tok.Info.TipoToken >= TipoToken.PowerUp02)
+            if (Tok.Info.TipoToken >= TipoToken.PowerUp01 && Tok.Info.TipoToken <= TipoToken.PowerUp03B)
             {
                 return true;
             }
@@ -1847,7 +1847,7 @@ public class Token : MonoBehaviour
         {
             return false;
         }
-        if (Info.TipoToken >= TipoToken.PowerUp03A && Info.TipoToken <= TipoToken.PowerUp02)
+        if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B)
         {
             ExplodePowerUp();
             return false;

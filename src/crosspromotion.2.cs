@@ -66,36 +66,38 @@ public class crosspromotion : MonoBehaviour {
 		//Update Games List
 		var Games = new cross_games();
 		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "crosspromotion/"));
-		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "crosspromotion/avatar"));
+		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "crosspromotion/iconsbanners"));
 		WWW www = new WWW(UpdateUrl + "games.txt");
 		yield return www;
 		// Parsed before the raw bytes are cached as games.txt, which crosspromotion_games can load
 		// instead of the bundled list.
 		JsonUtility.FromJsonOverwrite(www.text, Games);
 		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "crosspromotion/games.txt"), www.bytes);
-		var avatarFolder = Path.GetFullPath(Path.Combine(Application.persistentDataPath, "crosspromotion/avatar/"));
+		var avatarFolder = Path.GetFullPath(Path.Combine(Application.persistentDataPath, "crosspromotion/iconsbanners/"));
 		foreach (cross_game g in Games.Games) 
+		foreach (string image in new[] { g.AvatarImageName, g.BannerImageName })
 		{
-			var imageName = Path.GetFullPath(Path.Combine(Application.persistentDataPath, "crosspromotion/avatar/" + g.AvatarImageName));
+			var imageName = Path.GetFullPath(Path.Combine(Application.persistentDataPath, "crosspromotion/iconsbanners/" + image));
 			// Full paths are compared so a name containing ".." or an absolute path cannot write
 			// outside the avatar folder. An empty name resolves to the folder itself and is
 			// skipped too.
 			if (!imageName.StartsWith(avatarFolder, System.StringComparison.Ordinal) || imageName.Length == avatarFolder.Length)
 			{
-				Debug.Log("CrossPromotion - Skipping avatar with invalid name - " + g.AvatarImageName);
+				Debug.Log("CrossPromotion - Skipping avatar with invalid name - " + image);
 				continue;
 			}
 			// Existing files are never downloaded again, so an image changed under the same name
 			// keeps its cached copy.
-			if (!File.Exists(imageName)) 
+			if (!File.Exists(imageName + ".png")) 
 			{
-				Debug.Log("Downloading - " + UpdateUrl + "/avatar/" + g.AvatarImageName);
-				WWW imageDownload = new WWW(UpdateUrl + "/avatar/" + g.AvatarImageName);
+				Debug.Log("Downloading - " + UpdateUrl + "/avatar/" + image);
+				WWW imageDownload = new WWW(UpdateUrl + "/avatar/" + image);
 				yield return imageDownload;
-				File.WriteAllBytes(imageName, imageDownload.bytes);
+				File.WriteAllBytes(imageName + ".png", imageDownload.bytes);
 				imageDownload.Dispose();
 			}
 		}
+		PlayerPrefs.SetInt("CrossUpdated", 1);
 		Debug.Log("CrossPromotion - Update Completed");
 	}
 }

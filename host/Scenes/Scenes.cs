@@ -26,7 +26,7 @@ public static partial class Scenes
     static void Publisher()
     {
         var main = Build.Add<Main>("Main");
-        main.Config = new GameConfig { FullGame = false, Demo = true, LevelEditor = Host.Editor };
+        main.Config = new GameConfig { FullGame = false, Demo = true, LevelEditor = Host.Editor, Publisher = Host.Options.Publisher };
         main.SaveData = new SaveData { UnlockedGame = false };
         main.gameObject.AddComponent<DarkTonic.MasterAudio.MasterAudio>();
         var canvas = Build.Add<Canvas>("Canvas", main.transform);
@@ -44,6 +44,7 @@ public static partial class Scenes
         main.Loading.label = Build.Add<TextMeshProUGUI>("label", main.Loading.transform);
         main.Loading.FillBar = Build.Add<Image>("FillBar", main.Loading.transform);
         MainDialogs(main, canvas.transform);
+        RateForm(main, canvas.transform);
 
         var splash = Build.Add<PublisherSplash>("PublisherSplash");
         var black = Build.Obj("Black", splash.transform);

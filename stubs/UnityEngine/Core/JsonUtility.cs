@@ -1,4 +1,4 @@
-// Stand-in for Unity's JsonUtility and PlayerPrefs (no engine here). JsonUtility follows Unity's rules
+// Stand-in for Unity's JsonUtility and PlayerPrefs (no engine here; PlayerPrefs in a file under persistentDataPath). JsonUtility follows Unity's rules
 // (fields only: public or [SerializeField]; [Serializable] classes, lists and arrays; enums as numbers) and hands on to Newtonsoft.Json.
 using System;
 using System.Collections;
@@ -88,18 +88,40 @@ namespace UnityEngine
         }
     }
 
+    // Kept in a file, as Unity keeps them on Linux (<persistentDataPath>/prefs), so they last from one start to the next.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
+        static Dictionary<string, object> loaded;
+        static string loadedFrom;
+        static string FilePath { get { return System.IO.Path.Combine(Application.persistentDataPath, "prefs"); } }
+        static Dictionary<string, object> values
+        {
+            get
+            {
+                if (loadedFrom == FilePath) return loaded;
+                loadedFrom = FilePath;
+                loaded = new Dictionary<string, object>();
+                if (System.IO.File.Exists(loadedFrom))
+                    foreach (var p in Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(loadedFrom)).Properties())
+                        loaded[p.Name] = p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Integer ? (int)p.Value : p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
+                return loaded;
+            }
+        }
+        static void Write()
+        {
+            var all = values;
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(loadedFrom));
+            System.IO.File.WriteAllText(loadedFrom, JsonConvert.SerializeObject(all));
+        }
+        public static void SetInt(string key, int value) { values[key] = value; Write(); }
+        public static void SetFloat(string key, float value) { values[key] = value; Write(); }
+        public static void SetString(string key, string value) { values[key] = value; Write(); }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
+        public static void DeleteKey(string key) { values.Remove(key); Write(); }
+        public static void DeleteAll() { values.Clear(); Write(); }
+        public static void Save() { Write(); }
     }
 }
