@@ -55,6 +55,7 @@ namespace UnityEngine
             if (!gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!"); return null; }
             var co = new Coroutine(this, routine);
             coroutines.Add(co);
+            EngineLoop.Schedule(this);
             co.Step();
             return co;
         }
@@ -72,8 +73,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { invokes.Add(new EngineLoop.Invocation { name = methodName, at = Time.time + time, repeat = -1 }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new EngineLoop.Invocation { name = methodName, at = Time.time + time, repeat = repeatRate }); }
+        public void Invoke(string methodName, float time) { EngineLoop.Schedule(this); invokes.Add(new EngineLoop.Invocation { name = methodName, at = Time.time + time, repeat = -1 }); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.Schedule(this); invokes.Add(new EngineLoop.Invocation { name = methodName, at = Time.time + time, repeat = repeatRate }); }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.name == methodName); }
         public bool IsInvoking() { return invokes.Count > 0; }

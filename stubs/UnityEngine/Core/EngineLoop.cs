@@ -16,7 +16,7 @@ namespace UnityEngine
         static bool holding;
         static readonly List<Component> held = new List<Component>();
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedTime;
         internal static string pendingScene;
         internal static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
@@ -24,9 +24,26 @@ namespace UnityEngine
 
         public class Invocation { public string name; public float at, repeat; }
 
+        // Every live component, by its exact type, so that a pass or a find visits only the types it needs.
+        static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
+        internal static readonly List<MonoBehaviour> scheduled = new List<MonoBehaviour>();
+        internal static void Register(Component c)
+        {
+            if (!byType.TryGetValue(c.GetType(), out var list)) byType[c.GetType()] = list = new List<Component>();
+            list.Add(c);
+        }
+        internal static void Unregister(Component c) { if (byType.TryGetValue(c.GetType(), out var list)) list.Remove(c); }
+        public static IEnumerable<Component> OfType(Type type)
+        {
+            foreach (var pair in byType.ToArray())
+                if (type.IsAssignableFrom(pair.Key))
+                    foreach (var c in pair.Value.ToArray()) yield return c;
+        }
+        internal static void Schedule(MonoBehaviour mb) { if (!scheduled.Contains(mb)) scheduled.Add(mb); }
+
         public static MethodInfo FindMethod(Type t, string name)
         {
-            string key = t.FullName + ":" + name;
+            var key = (t, name);
             if (methods.TryGetValue(key, out var m)) return m;
             for (var s = t; s != null && m == null; s = s.BaseType)
                 m = s.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
@@ -109,6 +126,7 @@ namespace UnityEngine
                 foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyNow(c);
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 go.transform.destroyed = true;
+                Unregister(go.transform);
                 Objects.Remove(go);
             }
             else if (obj is Component c)
@@ -121,39 +139,39 @@ namespace UnityEngine
                     if (mb.awoken) Message(mb, "OnDestroy");
                 }
                 c.gameObject.components.Remove(c);
+                Unregister(c);
             }
             obj.destroyed = true;
         }
 
-        static List<MonoBehaviour> Live()
-        {
-            var list = new List<MonoBehaviour>();
-            foreach (var go in Objects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (var c in go.components) if (c is MonoBehaviour mb && mb.awoken && mb.behaviourEnabled) list.Add(mb);
-            return list;
-        }
-
         static void Each(string name)
         {
-            foreach (var mb in Live()) if (mb && mb.isActiveAndEnabled && (name == "Start" ? !mb.started : mb.started))
+            foreach (var pair in byType.ToArray())
+            {
+                if (!typeof(MonoBehaviour).IsAssignableFrom(pair.Key) || FindMethod(pair.Key, name) == null) continue;
+                bool hasStart = name == "Start" || FindMethod(pair.Key, "Start") != null;
+                foreach (MonoBehaviour mb in pair.Value.ToArray())
                 {
-                    if (name == "Start") mb.started = true;
+                    if (!mb || !mb.awoken || !mb.behaviourEnabled || !mb.gameObject.activeInHierarchy) continue;
+                    if (name == "Start") { if (mb.started) continue; mb.started = true; }
+                    else if (hasStart && !mb.started) continue;
                     Message(mb, name);
                 }
+            }
         }
 
         static void Resume(Coroutine.Wait phase)
         {
-            foreach (var go in Objects.ToArray())
-                foreach (var c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.coroutines.Count > 0)
-                        foreach (var co in mb.coroutines.ToArray()) if (mb && co.Ready(phase)) co.Step();
+            foreach (var mb in scheduled.ToArray())
+                if (mb.coroutines.Count > 0)
+                    foreach (var co in mb.coroutines.ToArray()) if (mb && co.Ready(phase)) co.Step();
         }
 
         static void RunInvokes()
         {
-            foreach (var mb in Live())
+            foreach (var mb in scheduled.ToArray())
+            {
+                if (!mb || mb.invokes.Count == 0 || !mb.isActiveAndEnabled) continue;
                 foreach (var inv in mb.invokes.ToArray())
                 {
                     if (Time.time < inv.at || !mb) continue;
@@ -161,6 +179,8 @@ namespace UnityEngine
                     var m = FindMethod(mb.GetType(), inv.name);
                     if (m != null) Call(mb, m, null); else Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.name + " couldn't be called.");
                 }
+            }
+            scheduled.RemoveAll(mb => !mb || mb.coroutines.Count == 0 && mb.invokes.Count == 0);
         }
 
         static void MouseEvents()

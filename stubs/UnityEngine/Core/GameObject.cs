@@ -42,6 +42,7 @@ namespace UnityEngine
         {
             c.gameObjectField = this;
             components.Add(c);
+            EngineLoop.Register(c);
         }
 
         public void SetActive(bool value)

@@ -53,14 +53,8 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
         {
-            var found = new List<Object>();
-            foreach (var go in EngineLoop.Objects.ToArray())
-            {
-                if (!go || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (var c in go.components) if (c && type.IsInstanceOfType(c)) found.Add(c);
-            }
-            return found.ToArray();
+            if (type == typeof(GameObject)) return EngineLoop.Objects.Where(g => g && g.activeInHierarchy).ToArray();
+            return EngineLoop.OfType(type).Where(c => c && c.gameObject.activeInHierarchy).ToArray();
         }
     }
 

@@ -78,14 +78,18 @@ namespace UnityEngine
                 if (c.Live) all.Add((c, c.bounds, c.isTrigger || c.attachedRigidbody != null));
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
-            for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
+            var acting = all.FindAll(x => x.acts);
+            for (int i = 0; i < acting.Count; i++)
+            {
+                int k = all.IndexOf(acting[i]);
+                for (int j = 0; j < all.Count; j++)
                 {
-                    if (!all[i].acts && !all[j].acts || !Overlap(all[i].b, all[j].b)) continue;
-                    Collider a = all[i].c, b = all[j].c;
+                    if (j == k || all[j].acts && j < k || !Overlap(acting[i].b, all[j].b)) continue;
+                    Collider a = acting[i].c, b = all[j].c;
                     now.Add((a, b));
                     if (!overlapping.Contains((a, b)) && !overlapping.Contains((b, a))) entered.Add((a, b));
                 }
+            }
             overlapping = now;
             foreach (var (a, b) in entered)
             {
