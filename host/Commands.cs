@@ -22,10 +22,10 @@ public static partial class Host
         {
             switch (parts[0].ToLowerInvariant())
             {
-                case "press": WaitForInput(); Press(args[0], args.Skip(1).ToArray()); break;
-                case "click": WaitForInput(); Click(args[0]); break;
-                case "type": WaitForInput(); SetControl(args[0], args.Length > 1 ? string.Join(" ", args.Skip(1)) : ""); break;
-                case "set": WaitForInput(); SetControl(args[0], args[1]); break;
+                case "press": WaitForInput(); InFrame(() => Press(args[0], args.Skip(1).ToArray())); break;
+                case "click": WaitForInput(); InFrame(() => Click(args[0])); break;
+                case "type": WaitForInput(); InFrame(() => SetControl(args[0], args.Length > 1 ? string.Join(" ", args.Skip(1)) : "")); break;
+                case "set": WaitForInput(); InFrame(() => SetControl(args[0], args[1])); break;
                 case "key": Key(args[0]); break;
                 case "mouse": Input.mousePosition = new Vector3(F(args[0]), F(args[1]), 0); break;
                 case "wait": EngineLoop.RunFor(F(args[0])); return;
@@ -53,6 +53,17 @@ public static partial class Host
         if (!MoreCommands.TryGetValue(command, out var run)) return false;
         run(args);
         return true;
+    }
+
+    // The player's clicks reach the game during a frame, before its Update, as the event system delivers them.
+    public static void InFrame(Action action)
+    {
+        Exception error = null;
+        Action hook = null;
+        hook = () => { EngineLoop.BeforeUpdate -= hook; try { action(); } catch (Exception e) { error = e; } };
+        EngineLoop.BeforeUpdate += hook;
+        EngineLoop.Step();
+        if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
     }
 
     static List<string> Split(string line)

@@ -121,10 +121,10 @@ public class BoardSaveLoad
 
     static public bool Load(int _level, bool Expert)
     {
-        // The editor reads from the save folder with a ".txt" name. Otherwise the path is a
-        // Resources path with no extension and no expert suffix, so the Expert argument never
-        // changes which file is read.
-        string path = Main.main.Config.LevelEditor ? string.Format("{0}{1}{2}.txt", Path.Combine(Main.main.SaveFolder, "levels/"), _level < 10 ? "00" : _level < 100 ? "0" : "", _level) : string.Format("Levels/{0}{1}", _level < 10 ? "00" : _level < 100 ? "0" : "", _level);
+        // The editor reads from the save folder the name Save writes ("NNN.txt", "NNNe.txt" for
+        // expert). Otherwise the path is a Resources path with no extension and no expert suffix,
+        // so there the Expert argument never changes which file is read.
+        string path = Main.main.Config.LevelEditor ? string.Format("{0}{1}{2}{3}.txt", Path.Combine(Main.main.SaveFolder, "levels/"), _level < 10 ? "00" : _level < 100 ? "0" : "", _level, Expert ? "e" : "") : string.Format("Levels/{0}{1}", _level < 10 ? "00" : _level < 100 ? "0" : "", _level);
 
         byte[] executableData = null;
         if (Main.main.Config.LevelEditor)

@@ -18,12 +18,13 @@ public static class Build
         return Obj(name, parent, active).AddComponent<T>();
     }
 
-    // A prefab: built inactive so nothing wakes, then handed to Resources as an asset.
-    public static GameObject Prefab(string path, Action<GameObject> fill)
+    // A prefab: built inactive so nothing wakes, handed to Resources as an asset, then saved active or not.
+    public static GameObject Prefab(string path, Action<GameObject> fill, bool active = true)
     {
         var root = Obj(System.IO.Path.GetFileName(path), null, false);
         fill(root);
         Resources.Register(path, root);
+        root.SetActive(active);
         return root;
     }
 

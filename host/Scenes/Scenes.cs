@@ -74,9 +74,9 @@ public static partial class Scenes
     // The dialogs Main places under its canvas at start-up.
     static void FormPrefabs()
     {
-        Build.Prefab("Prefabs/formOptions", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); OptionsForm(root); });
-        Build.Prefab("Prefabs/formQuitGame", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); root.AddComponent<formQuitGame>(); });
-        Build.Prefab("Prefabs/formExtras", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); });
+        Build.Prefab("Prefabs/formOptions", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); OptionsForm(root); }, false);
+        Build.Prefab("Prefabs/formQuitGame", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); root.AddComponent<formQuitGame>(); }, false);
+        Build.Prefab("Prefabs/formExtras", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); }, false);
     }
 
     static partial void OptionsFormMore(GameObject root);

@@ -105,7 +105,6 @@ namespace UnityEngine
             if (!(asset is GameObject go)) return;
             var tree = go.GetComponentsInChildren<Transform>(true);
             foreach (var t in tree) { t.gameObject.asset = true; EngineLoop.Objects.Remove(t.gameObject); }
-            go.activeSelfField = true;
             foreach (var t in tree) foreach (var c in t.gameObject.components.ToArray()) EngineLoop.FillPlaceholders(c, t);
         }
 
