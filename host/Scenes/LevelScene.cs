@@ -37,7 +37,6 @@ public static partial class Scenes
         Host.MoreCommands["tap"] = args => Tap(int.Parse(args[0]), int.Parse(args[1]));
         Host.MoreCommands["swap"] = args => Swap(int.Parse(args[0]), int.Parse(args[1]), int.Parse(args[2]), int.Parse(args[3]));
         Host.ShowHooks.Add(ShowBoard);
-        Host.MoreCommands["golevel"] = args => LoadingScreen.LoadLevel("level"); // TEMPORARY
     }
 
     // Every prefab that the game's code spawns from the BoardItems pool.
@@ -45,7 +44,7 @@ public static partial class Scenes
     {
         PoolPrefab("Tab", root =>
         {
-            root.AddComponent<BoardTab>();
+            Parts(root.AddComponent<BoardTab>());
             root.AddComponent<BoxCollider>().size = new Vector3(CellSize, CellSize, 1);
         });
         PoolPrefab("Token", root =>
@@ -59,6 +58,7 @@ public static partial class Scenes
             Build.Add<SpriteRenderer>("KeyShadow", token.Key.transform);
             root.AddComponent<TokenSelecionadoEffect>().ObjectToScale = token.tokenSprite.gameObject;
             root.AddComponent<BoxCollider>().size = new Vector3(CellSize, CellSize, 1);
+            Parts(token);
         });
         PoolPrefab("prefab_score", root => root.AddComponent<ScoreEffect>());
         PoolPrefab("prefab_coinbonus", root => root.AddComponent<CoinBonus>());
@@ -80,6 +80,17 @@ public static partial class Scenes
         foreach (var name in new[] { "Blood", "BombParticleExplode", "ExplodePowerUp1", "ExplodePowerUp2", "Lightning", "Smoke",
                                      "chain_break", "gate_break", "ice_break", "rock_break", "rock_break_big", "rock_break_middle" })
             PoolPrefab(name, root => root.AddComponent<ParticleSystem>());
+    }
+
+    // A cell or token has many display parts: each gets a blank child of its own (a placeholder would add a parent too).
+    static void Parts(Component c)
+    {
+        foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || typeof(Renderer).IsAssignableFrom(f.FieldType) || typeof(TMP_Text).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ParticleSystem)))
+            {
+                var part = Build.Obj(f.Name, c.transform);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)part : part.AddComponent(f.FieldType));
+            }
     }
 
     static void PoolPrefab(string name, Action<GameObject> fill)
@@ -160,6 +171,7 @@ public static partial class Scenes
             bar.LevelPowerUpList.Add(slot);
         }
 
+        // Built last: Level.Start loads the level's board, which Board.Start (clearing its token list) must precede.
         var level = Build.Add<Level>("Level");
         level.btBackToEditor = Build.Obj("btBackToEditor", canvas, false);
         level.btBackToEditor.AddComponent<Button>().onClick.AddListener(level.BackToEditor);
@@ -272,11 +284,12 @@ public static partial class Scenes
         return tab.transform.position;
     }
 
-    // The pointer leaves the board, and the player waits until nothing on it moves any more (at most 10 s).
+    // The pointer leaves the board, and the player waits until nothing on it moves or dies any more (at most 10 s).
     static void BoardSettle()
     {
         Input.mousePosition = new Vector3(-5000, -5000, 0);
-        for (int i = 0; i < 600 && !Host.Finished && Board.board && !(Board.board.ParadoTickCount > 0.5f && Board.board.LastMovementTickCount > 0.5f && Board.board.LastSpawnTickCount > 0.5f); i++)
+        for (int i = 0; i < 600 && !Host.Finished && Board.board && !(Board.board.ParadoTickCount > 0.5f && Board.board.LastMovementTickCount > 0.5f
+                 && Board.board.LastSpawnTickCount > 0.5f && Board.board.EstaTudoRealmenteParado() && !Board.board.Tabs.Cast<BoardTab>().Any(t => t.PodeCairAqui())); i++)
             EngineLoop.Step();
     }
 
@@ -295,6 +308,10 @@ public static partial class Scenes
             .Where(g => g.o.Qtde > 0 && g.o.LevelObjective).Select(g => (g.name.StartsWith("Token") ? g.o.spriteId : g.name) + " " + Math.Min(g.o.QtdeCompleted, g.o.Qtde) + "/" + g.o.Qtde)
             .Concat(board.LevelItems.Items.Where(i => i.Qtde > 0).Select(i => i.Item + " " + Math.Min(i.QtdeCompleted, i.Qtde) + "/" + i.Qtde));
         Console.WriteLine("  objectives: " + string.Join(", ", goals));
+        if (LevelInterface.instance && LevelInterface.instance.formLevelCompleted.gameObject.activeSelf)
+            Console.WriteLine("  result: " + stats.Stars + " stars, " + stats.MovementsOnLevelCompleted + " moves, " + stats.TimeOnLevelCompleted + " s");
+        if (board.TokenTouch1 && board.TokenTouch1.Anexasdoem)
+            Console.WriteLine("  selected: cell " + board.TokenTouch1.Anexasdoem.Coluna + " " + board.TokenTouch1.Anexasdoem.Linha);
         var arrow = HintArrow.instance;
         if (arrow && arrow.gameObject.activeInHierarchy)
         {
