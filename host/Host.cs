@@ -73,6 +73,7 @@ public static partial class Host
         LoadingScreen.LevelToLoad = "mainmenu";
         Loading.instance = null;
         MapDialog.ShowingDialog = false;
+        BoardEditor.Running = false;
         EngineLoop.QuitRequested = false;
         Time.timeScale = 1;
     }

@@ -986,6 +986,7 @@ public class BoardTab : MonoBehaviour
         if (Token && Token.Info.TipoToken == TipoToken.Imp)
         {
             Token.KillImp();
+            NaoPodeChecarQuebraAgora = 1f;
         }
 
 
