@@ -228,13 +228,17 @@ public class PowerUpTests : GameTest
     }
 
     [Fact]
-    public void RocksAndBigRocksBreakWhenRunsClearBesideThem()
+    public void RocksBreakWhenRunsClearBesideThem()
     {
         Play(14);
         var rocks = new[] { 3, 4, 5, 6 }.Select(c => (c, 5)).ToList();
         Run(Swaps().First(s => s.cleared.Any(x => rocks.Any(k => Beside(x, k.Item1, k.Item2)))).swap);
         Assert.Contains(rocks, k => Stage(k.Item1, k.Item2) != "rock_01");
+    }
 
+    [Fact]
+    public void BigRockPiecesBreakWhenRunsClearBesideThem()
+    {
         Play(4);
         var pieces = new[] { 3, 4, 5 }.SelectMany(c => new[] { 3, 4, 5 }.Select(r => (c, r))).Where(k => k != (4, 4)).ToList();
         Run(Swaps().First(s => s.cleared.Any(x => pieces.Any(k => Beside(x, k.Item1, k.Item2)))).swap);
@@ -258,7 +262,7 @@ public class PowerUpTests : GameTest
         foreach (var n in new[] { 1, 2 })
         {
             Run(Swaps().First(s => s.cleared.All(x => x.c > 3 && x.r < 6)).swap);
-            Assert.Equal(n == 1 ? 1 : 2, B.ImpList.Count);
+            Assert.Equal(n, B.ImpList.Count);
         }
         var imp = B.ImpList[0].Anexasdoem;
         imp.QuebraSeTiverAlgo();
