@@ -69,7 +69,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => c && c is T).Cast<T>().ToArray(); }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && !o); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
         public Component GetComponentInChildren(Type type, bool includeInactive = false) { return Collect(type, includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect(typeof(T), includeInactive).Cast<T>().ToArray(); }
@@ -79,13 +78,6 @@ namespace UnityEngine
             for (var t = transformField; t != null; t = t.parent)
                 if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponent(type); if (c) return c; }
             return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transformField; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         internal IEnumerable<Component> Collect(Type type, bool includeInactive)
@@ -112,11 +104,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (var child in transformField.Children()) child.gameObject.BroadcastMessage(methodName, value, options);
-        }
 
         public static GameObject Find(string name)
         {
@@ -129,8 +116,5 @@ namespace UnityEngine
             }
             return EngineLoop.Objects.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return EngineLoop.Objects.FirstOrDefault(g => g && g.activeInHierarchy && g.tag == tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineLoop.Objects.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray(); }
     }
 }

@@ -114,7 +114,7 @@ namespace UnityEngine
             if (!(original is GameObject) && !(original is Component))
             {
                 var copy = (Object)Activator.CreateInstance(original.GetType());
-                CopyFields(original, copy, typeof(Object), new Dictionary<Object, Object>(), true);
+                CopyFields(original, copy, typeof(Object), new Dictionary<Object, Object>());
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
@@ -124,7 +124,7 @@ namespace UnityEngine
             GameObject root = CloneTree(src, map, created);
             root.name = src.name + "(Clone)";
             foreach (var pair in map.ToArray())
-                if (pair.Key is Component oc && !(oc is Transform)) CopyFields(oc, pair.Value, typeof(MonoBehaviour).IsAssignableFrom(oc.GetType()) ? typeof(MonoBehaviour) : typeof(Component), map, true);
+                if (pair.Key is Component oc && !(oc is Transform)) CopyFields(oc, pair.Value, typeof(MonoBehaviour).IsAssignableFrom(oc.GetType()) ? typeof(MonoBehaviour) : typeof(Component), map);
             var rt = root.transform;
             if (parent != null) rt.SetParent(parent, false);
             else rt.SetParent(null, false);
@@ -159,7 +159,7 @@ namespace UnityEngine
             return go;
         }
 
-        static void CopyFields(object from, object to, Type stopAt, Dictionary<Object, Object> map, bool top)
+        static void CopyFields(object from, object to, Type stopAt, Dictionary<Object, Object> map)
         {
             foreach (var f in Fields(from.GetType(), stopAt))
             {

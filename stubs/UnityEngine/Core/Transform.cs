@@ -68,7 +68,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
@@ -79,8 +78,6 @@ namespace UnityEngine
         }
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
         public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
-        public void LookAt(Transform target) { }
-        public void LookAt(Vector3 target) { }
 
         public Transform Find(string n)
         {
@@ -89,9 +86,6 @@ namespace UnityEngine
                 if (c.gameObject.name == parts[0]) { if (parts.Length == 1) return c; var r = c.Find(parts[1]); if (r != null) return r; }
             return null;
         }
-        public Transform FindChild(string n) { return Find(n); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in Children()) c.SetParent(null); }
         public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
