@@ -120,13 +120,22 @@ public static partial class Host
     }
 
     // Presses the Button, or flips the Toggle, on the object of that name.
+    // While a dialog is open its backdrop takes the pointer: only the topmost open, active dialog's controls get the click.
     public static void Click(string objectName)
     {
-        var toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().LastOrDefault(t => t.gameObject.name == objectName);
+        var top = Dialogs.Modals.LastOrDefault(d => d && d.gameObject.activeInHierarchy);
+        bool Reachable(Component c) => c.gameObject.name == objectName && (top == null || Within(c.transform, top.transform));
+        var toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().LastOrDefault(Reachable);
         if (toggle != null) { if (toggle.IsInteractable()) toggle.isOn = !toggle.isOn; return; }
-        var button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.gameObject.name == objectName)
-                     ?? throw new ArgumentException("no active button " + objectName);
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(Reachable)
+                     ?? throw new ArgumentException("no active button " + objectName + (top != null ? " in the open dialog " + top.gameObject.name : ""));
         button.Press();
+    }
+
+    static bool Within(Transform t, Transform ancestor)
+    {
+        for (; t != null; t = t.parent) if (t == ancestor) return true;
+        return false;
     }
 
     // Types into an input field, moves a slider or turns a toggle that a game's field holds.

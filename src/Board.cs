@@ -371,7 +371,9 @@ public class Board : MonoBehaviour
         Statistics.TimeLeftOnLevelCompleted = Info.TimeLimit - (int)Statistics.TimePlaying;
         Statistics.TimeOnLevelCompleted = (int)Statistics.TimePlaying;
 
-        StartCoroutine(GenerateBonusPowerUpFromRemainingMovesLevelCompleted());
+        // Leftover moves are a challenge-mode figure: only there are they paid and turned into power-ups.
+        if (Main.main.Player.SaveData.GameMode == GameMode.gmChallenge)
+            StartCoroutine(GenerateBonusPowerUpFromRemainingMovesLevelCompleted());
     }
 
     public IEnumerator GenerateBonusPowerUpFromRemainingMovesLevelCompleted()

@@ -1012,9 +1012,11 @@ public class MainBase : MonoBehaviour
             Main.main.SaveData.GameLanguage = Application.systemLanguage.ToString();
         }
 
-        // The stored language ends up taken from Config.GameLanguage. It is then read back from
-        // LocalizationManager, so SaveData holds the name that was actually applied.
-        Main.main.SaveData.GameLanguage = Config.GameLanguage.AsLanguageName();
+        // A Config that names a language overrides the stored one; with AutoDetect the stored one
+        // is applied. It is then read back from LocalizationManager, so SaveData holds the name
+        // that was actually applied.
+        if (Config.GameLanguage != GameLanguage.AutoDetect)
+            Main.main.SaveData.GameLanguage = Config.GameLanguage.AsLanguageName();
         LocalizationManager.CurrentLanguage = Main.main.SaveData.GameLanguage;
         Main.main.SaveData.GameLanguage = LocalizationManager.CurrentLanguage;
     }

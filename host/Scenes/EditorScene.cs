@@ -40,6 +40,11 @@ public static partial class Scenes
         Host.MoreCommands["item"] = args => LevelItem(args[0], args[1]);
         Host.MoreCommands["slot"] = args => Slot(args[0], args.Length > 1 && args[1] == "expert");
         Host.ShowHooks.Add(ShowEditor);
+        // The item list refers to the board's own sprites (handed out when it wakes), as the placed items do.
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "editor") UnityEngine.Object.FindObjectOfType<EditorLevelItems>().Sprites.AddRange(EditorLevelItemSprites.Select(Board.board.getTokenSprite));
+        };
     }
 
     // A level slot of the save and load dialogs: a button whose click hands on to ButtonSaveLoad, with its number as text.
@@ -93,7 +98,6 @@ public static partial class Scenes
         items.Prefab = editorLevelItemPrefab;
         items.Content = (RectTransform)Build.Obj("Content", items.transform).transform;
         items.ToggleGroup = items.Content.gameObject.AddComponent<ToggleGroup>();
-        items.Sprites.AddRange(EditorLevelItemSprites.Select(Sprite.Blank));
 
         // The objectives panel: a row a kind, named by it, each with its count label (the token rows show the token).
         var objectives = Build.Dialog("formObjectives", canvas);

@@ -150,6 +150,7 @@ public static partial class Scenes
         ui.HintArrow = Build.Add<HintArrow>("HintArrow", board.transform, false);
         ui.HintArrow.Arrow = Build.Add<SpriteRenderer>("Arrow", ui.HintArrow.transform);
         ui.HintArrow.Glow = Build.Add<SpriteRenderer>("Glow", ui.HintArrow.transform);
+        Build.Button("btMenu", ui.transform, ui.Menu);
         LevelForms(ui, canvas);
 
         var objectives = Build.Add<LevelObjectives>("LevelObjectives", canvas);

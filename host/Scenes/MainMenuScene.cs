@@ -69,8 +69,9 @@ public static partial class Scenes
         }
         list.btNew = Build.Button("btNew", menu.formPlayers, list.New);
         list.btDelete = Build.Button("btDelete", menu.formPlayers, list.Delete);
-        Button("btPlayersOk", menu.formPlayers, list.Ok);
-        Button("btPlayersClose", menu.formPlayers, menu.formPlayers.GetComponent<Dialog>().CloseDialog);
+        var playersDialog = menu.formPlayers.GetComponent<Dialog>();
+        playersDialog.OkButton = Build.Button("btPlayersOk", menu.formPlayers, list.Ok);
+        playersDialog.EscapeButton = Build.Button("btPlayersClose", menu.formPlayers, playersDialog.CloseDialog);
         list.dialogDeletePlayer = Build.Dialog("dialogDeletePlayer", canvas);
         list.deleteplayertext = Build.Add<TextMeshProUGUI>("deleteplayertext", list.dialogDeletePlayer.transform);
         list.dialogDeletePlayer.OkButton = Build.Button("btYes", list.dialogDeletePlayer.transform, list.DeletePlayerOk);

@@ -47,6 +47,7 @@ public static partial class Scenes
         RateForm(main, canvas.transform);
 
         var splash = Build.Add<PublisherSplash>("PublisherSplash");
+        EngineLoop.LeftEmpty.UnionWith(new[] { "PublisherSplash.Splash1", "PublisherSplash.Splash2", "PublisherSplash.Splash3" });
         var black = Build.Obj("Black", splash.transform);
         black.AddComponent<SpriteRenderer>();
         splash.Black = black.AddComponent<SpriteFadeInOut>();
@@ -75,8 +76,28 @@ public static partial class Scenes
     static void FormPrefabs()
     {
         Build.Prefab("Prefabs/formOptions", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); OptionsForm(root); }, false);
-        Build.Prefab("Prefabs/formQuitGame", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); root.AddComponent<formQuitGame>(); }, false);
-        Build.Prefab("Prefabs/formExtras", root => { root.AddComponent<CanvasGroup>(); root.AddComponent<Dialog>(); }, false);
+        Build.Prefab("Prefabs/formQuitGame", root =>
+        {
+            root.AddComponent<CanvasGroup>();
+            var dialog = root.AddComponent<Dialog>();
+            var quit = root.AddComponent<formQuitGame>();
+            dialog.OkButton = PrefabButton("btQuitGame", root.transform, quit.QuitGame);
+            dialog.EscapeButton = PrefabButton("btCloseQuitGame", root.transform, quit.CloseQuitGame);
+        }, false);
+        Build.Prefab("Prefabs/formExtras", root =>
+        {
+            root.AddComponent<CanvasGroup>();
+            var dialog = root.AddComponent<Dialog>();
+            dialog.EscapeButton = PrefabButton("btClose", root.transform, dialog.CloseDialog);
+        }, false);
+    }
+
+    // A prefab's button calls its component's own method, so that the clone's button calls the clone.
+    static Button PrefabButton(string name, Transform parent, UnityEngine.Events.UnityAction handler)
+    {
+        var button = Build.Add<Button>(name, parent);
+        button.onClick.AddListener(handler);
+        return button;
     }
 
     static partial void OptionsFormMore(GameObject root);

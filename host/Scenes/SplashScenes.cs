@@ -42,7 +42,11 @@ public static partial class Scenes
     {
         var rate = Build.Add<RateControl>("RateControl", main.transform);
         rate.LevelsToIgnore.AddRange(new[] { "publisher", "splash", "loading", "level" });
-        rate.formRate = Build.Dialog("formRate", canvas).gameObject.AddComponent<formRate>();
+        var dialog = Build.Dialog("formRate", canvas);
+        rate.formRate = dialog.gameObject.AddComponent<formRate>();
+        rate.formRate.btRateNow = dialog.OkButton = Build.Button("btRateNow", dialog.transform, rate.formRate.RateNow);
+        dialog.EscapeButton = Build.Button("btRemindLater", dialog.transform, rate.formRate.RemindLater);
+        Build.Button("btNoThanks", dialog.transform, rate.formRate.NoThanks);
     }
 
     // The banner that slides in on the main menu with the studio's other games.

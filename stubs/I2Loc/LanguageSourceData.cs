@@ -49,6 +49,13 @@ namespace I2.Loc
             return !string.IsNullOrEmpty(text);
         }
 
+        // The source's own name for a language ("English" -> "English (United States)"), or the name as given.
+        internal string SupportedName(string language)
+        {
+            int index = LanguageIndex(language);
+            return index >= 0 ? mLanguages[index].Name : language;
+        }
+
         int LanguageIndex(string language)
         {
             if (string.IsNullOrEmpty(language)) return -1;

@@ -23,6 +23,7 @@ namespace I2.Loc
             set
             {
                 EnsureLoaded();
+                value = sources[0].SupportedName(value);
                 if (current == value) return;
                 current = value;
                 LocalizeAll(true);

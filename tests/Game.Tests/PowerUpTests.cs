@@ -125,6 +125,21 @@ public class PowerUpTests : GameTest
         Assert.Equal(30, bonus.Count);
         Assert.DoesNotContain(B.TokenList, IsPowerUp);
         Assert.True(B.Statistics.Score >= 30 * 500);
+
+        // Leftover moves are a challenge-mode figure: in relaxed mode past the limit nothing is paid or made.
+        Main.main.Player.SaveData.GameMode = GameMode.gmRelaxed;
+        Run("press Dialog@formLevelCompleted.CloseDialog", "press LevelInterface.RestartLevel", "wait 4");
+        (B.Statistics.Movements, bonus) = (B.Info.MovementsLimit + 16, new HashSet<Token>());
+        var low = B.Statistics.Score;
+        Action lowest = () => low = Math.Min(low, B.Statistics.Score);
+        EngineLoop.AfterUpdate += spy;
+        EngineLoop.AfterUpdate += lowest;
+        B.Skip();
+        for (int i = 0; i < 60 && !Dialogs.Modals.Any(d => d.name == "formLevelCompleted"); i++) Run("wait 1");
+        EngineLoop.AfterUpdate -= spy;
+        EngineLoop.AfterUpdate -= lowest;
+        Assert.Contains(Dialogs.Modals, d => d.name == "formLevelCompleted");
+        Assert.Equal((0, 0), (bonus.Count, low));
     }
 
     [Fact]

@@ -49,6 +49,15 @@ public class StartTests : GameTest
     }
 
     [Fact]
+    public void TheSavedLanguageIsAppliedAtTheNextStartAndKept()
+    {
+        var file = RestartWithSave("{\"GameLanguage\":\"German\"}");
+        Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+        Run("blur");
+        Assert.Equal("German", JsonUtility.FromJson<SaveData>(File.ReadAllText(file)).GameLanguage);
+    }
+
+    [Fact]
     public void BrokenSaveIsLoggedAndTheGameGoesOn()
     {
         RestartWithSave("{ not json");

@@ -223,9 +223,9 @@ namespace UnityEngine
             MouseEvents();
             BeforeUpdate?.Invoke();
             Each("Update");
+            AfterUpdate?.Invoke(); // tweens tick here, in Update, before coroutines resume
             Resume(Coroutine.Wait.Frame);
             RunInvokes();
-            AfterUpdate?.Invoke();
             Each("LateUpdate");
             Resume(Coroutine.Wait.EndOfFrame);
             foreach (var d in toDestroy.ToArray()) if (Time.time >= d.Value) { toDestroy.Remove(d); DestroyNow(d.Key); }
@@ -248,13 +248,16 @@ namespace UnityEngine
 
         static readonly Type[] display = { typeof(GameObject), typeof(Transform), typeof(RectTransform), typeof(Sprite), typeof(Texture2D) };
 
+        // Fields ("Type.Field") that a scene leaves empty because the game's own code fills them.
+        public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
+
         // The missing art: a display field the builder left empty gets a blank object under a blank parent of its own.
         public static void FillPlaceholders(Component c, Transform inside = null)
         {
             if (c.GetType().Assembly == typeof(Object).Assembly) return;
             foreach (var f in Cloner.Fields(c.GetType(), typeof(MonoBehaviour)))
             {
-                if (!Cloner.IsSerialized(f) || f.GetValue(c) is Object o && o) continue;
+                if (!Cloner.IsSerialized(f) || f.GetValue(c) is Object o && o || LeftEmpty.Contains(c.GetType().Name + "." + f.Name)) continue;
                 var t = f.FieldType;
                 if (t == typeof(Sprite)) { f.SetValue(c, Sprite.Blank(f.Name)); continue; }
                 if (t == typeof(Texture2D)) { f.SetValue(c, new Texture2D(1, 1) { name = f.Name }); continue; }
