@@ -28,7 +28,6 @@ public static partial class Scenes
         var t = root.transform;
         Toggle Check(string name, UnityAction<bool> handler) { var c = Build.Toggle(name, t); c.onValueChanged.AddListener(handler); return c; }
         Slider Volume(string name, UnityAction<float> handler) { var s = Build.Add<Slider>(name, t); s.onValueChanged.AddListener(handler); return s; }
-        Button Press(string name, Transform parent, UnityAction handler) { var b = Build.Add<Button>(name, parent); b.onClick.AddListener(handler); return b; }
 
         o.cbCustomCursor = Check("cbCustomCursor", o.CustomCursor);
         o.cbFullScreen = Check("cbFullScreen", o.FullScreen);
@@ -38,10 +37,10 @@ public static partial class Scenes
         o.SFXVolume = Volume("SFXVolume", o.SetSFXVolume);
         o.labelGameMode = Build.Add<TextMeshProUGUI>("labelGameMode", t);
         o.labelDifficulty = Build.Add<TextMeshProUGUI>("labelDifficulty", t);
-        Press("btGameMode", t, o.ChangeGameMode);
+        PrefabButton("btGameMode", t, o.ChangeGameMode);
         var dialog = root.GetComponent<Dialog>();
-        dialog.OkButton = Press("btOptionsOk", t, o.Ok);
-        dialog.EscapeButton = Press("btOptionsCancel", t, o.Cancel);
+        dialog.OkButton = PrefabButton("btOptionsOk", t, o.Ok);
+        dialog.EscapeButton = PrefabButton("btOptionsCancel", t, o.Cancel);
         o.btOk = (RectTransform)dialog.OkButton.transform;
         o.btCancel = (RectTransform)dialog.EscapeButton.transform;
 
@@ -57,7 +56,7 @@ public static partial class Scenes
             toggle.onValueChanged.AddListener((UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), o, language));
             o.LanguageToggles.Add(toggle);
         }
-        Press("btLanguageClose", o.LanguageGameObject, o.LanguageClose);
+        PrefabButton("btLanguageClose", o.LanguageGameObject, o.LanguageClose);
         foreach (var flag in new[] { "Usa", "Brazil", "France", "Germany", "Italy", "Netherlands", "Japan", "Russia", "Spain", "Poland", "Czech-Republic" })
             o.SpriteFlags.Add(Sprite.Blank(flag));
     }
