@@ -39,7 +39,7 @@ public class CrossPromotion : MonoBehaviour
             do
             {
                 line = reader.ReadLine();
-                if (line != null)
+                if (line != null && line.Contains(";"))
                 {
                     var info = line.Split(char.Parse(";"));
                     WWW ImageDownload = new WWW(baseurl + info[0]);

@@ -32,7 +32,7 @@ public class crosspromotion : MonoBehaviour {
 			// Fades at 2 alpha per second, about half a second from fully visible.
 			CrossGroup.alpha -= Time.deltaTime * 2;
 		}
-		if (CrossGroup.alpha < 0) {
+		if (CrossGroup.alpha <= 0) {
 			CrossGroup.gameObject.SetActive (false);
 		}
 	}
@@ -69,6 +69,8 @@ public class crosspromotion : MonoBehaviour {
 		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "crosspromotion/iconsbanners"));
 		WWW www = new WWW(UpdateUrl + "games.txt");
 		yield return www;
+		// A failed download keeps the cached list and images.
+		if (!string.IsNullOrEmpty(www.error)) yield break;
 		// Parsed before the raw bytes are cached as games.txt, which crosspromotion_games can load
 		// instead of the bundled list.
 		JsonUtility.FromJsonOverwrite(www.text, Games);
@@ -93,7 +95,8 @@ public class crosspromotion : MonoBehaviour {
 				Debug.Log("Downloading - " + UpdateUrl + "/avatar/" + image);
 				WWW imageDownload = new WWW(UpdateUrl + "/avatar/" + image);
 				yield return imageDownload;
-				File.WriteAllBytes(imageName + ".png", imageDownload.bytes);
+				if (string.IsNullOrEmpty(imageDownload.error))
+					File.WriteAllBytes(imageName + ".png", imageDownload.bytes);
 				imageDownload.Dispose();
 			}
 		}

@@ -51,6 +51,7 @@ public class crosspromotion_avatar : MonoBehaviour {
 		var localFile = new WWW (localFilePath);
 		yield return localFile;
 		var t = localFile.texture;
+		localFile.Dispose();
 		if (t != null) 
 		{
 			Sprite s = Sprite.Create(t as Texture2D, new Rect(0, 0, t.width, t.height), Vector2.zero);
@@ -70,6 +71,7 @@ public class crosspromotion_avatar : MonoBehaviour {
 		var localFile = new WWW(localFilePath);
 		yield return localFile;
 		var t = localFile.texture;
+		localFile.Dispose();
 		Sprite s = Sprite.Create (t as Texture2D, new Rect (0, 0, t.width, t.height), Vector2.zero);
 		BannerSprite = s;
 		yield return new WaitForFixedUpdate ();

@@ -72,6 +72,7 @@ public class crosspromotion_games : MonoBehaviour {
             WWW www = new WWW(gamesList);
             yield return www;
             gameText = www.text;
+            www.Dispose();
         }
         else
         {
@@ -141,12 +142,12 @@ public class crosspromotion_games : MonoBehaviour {
 		{
 			CurrentAvatar = Avatars [CurrentAvatarPos];
 			Banner.sprite = CurrentAvatar.BannerSprite;
+			// The running game shows Play Now. Other games show Play Free or More Info, depending on
+			// IsFree for the current publisher.
+			btPlayFree.gameObject.SetActive(!SameName() && CurrentAvatar.Game.IsFree());
+			btMoreInfo.gameObject.SetActive(!SameName() && !CurrentAvatar.Game.IsFree());
+			btPlayNow.gameObject.SetActive(SameName());
 		}
-		// The running game shows Play Now. Other games show Play Free or More Info, depending on
-		// IsFree for the current publisher.
-		btPlayFree.gameObject.SetActive(!SameName() && CurrentAvatar.Game.IsFree());
-		btMoreInfo.gameObject.SetActive(!SameName() && !CurrentAvatar.Game.IsFree());
-		btPlayNow.gameObject.SetActive(SameName());
 	}
 
 	public bool SameName()

@@ -61,6 +61,32 @@ public class SplashTests : GameTest
         finally { Environment.SetEnvironmentVariable("GAME_STUDIO_SERVER", null); }
     }
 
+    // A failed download keeps what was cached: an image missing on the server is not saved empty (and is
+    // fetched once it is there), and with the server gone the list downloaded before is still shown.
+    [Fact]
+    public void FailedCrossPromotionDownloadsKeepTheCachedCopies()
+    {
+        var server = Server(("Test Game", 0, true));
+        var image = Path.Combine(server, "crosspromotion", "avatar", "a0");
+        File.Move(image, image + ".bak");
+        var cached = Path.Combine(Application.persistentDataPath, "crosspromotion", "iconsbanners", "a0.png");
+        Environment.SetEnvironmentVariable("GAME_STUDIO_SERVER", server);
+        try
+        {
+            Boot("--scene", "crosspromotion");
+            Assert.False(File.Exists(cached));
+            File.Move(image + ".bak", image);
+            Host.Reset();
+            Boot("--scene", "crosspromotion");
+            Assert.True(File.Exists(cached));
+            Directory.Delete(Path.Combine(server, "crosspromotion"), true);
+            Host.Reset();
+            Boot("--scene", "crosspromotion");
+            Assert.Contains("downloaded list: Test Game;", Run("show"));
+        }
+        finally { Environment.SetEnvironmentVariable("GAME_STUDIO_SERVER", null); }
+    }
+
     // The prompt comes on the 3rd start, then every 8 starts after a "remind later"; "no thanks" stops it for good.
     [Theory]
     [InlineData("RemindLater", true)]
