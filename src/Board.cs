@@ -475,12 +475,12 @@ public class Board : MonoBehaviour
 
     public void OnEnable()
     {
-        StartCoroutine(CheckQuedasCombinacoes());
+        StartCoroutine("CheckQuedasCombinacoes");
     }
 
     public void OnDisable()
     {
-        StopCoroutine(CheckQuedasCombinacoes());
+        StopCoroutine("CheckQuedasCombinacoes");
     }
 
     public IEnumerator CheckQuedasCombinacoes()
@@ -1689,7 +1689,7 @@ public class Board : MonoBehaviour
 
             // The unpaired token, if any, gets a short out-and-back move so it still looks
             // shuffled.
-            if ((TokensToShuffle[0].FazendoShuffleCom == null))
+            if (TokensToShuffle.Count > 0 && TokensToShuffle[0].FazendoShuffleCom == null)
             {
                 TokensToShuffle[0].transform.DOMove(Vector3.zero, 1.0f).SetLoops(2, LoopType.Yoyo).SetDelay(1);
             }

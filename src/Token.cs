@@ -398,6 +398,7 @@ public class Token : MonoBehaviour
         tokenSprite.transform.localScale = Vector3.one;
 
         Quicando = false;
+        DesanexadoTickCount = 0f;
 
         Obstacle.transform.localScale = Vector3.one;
 
@@ -623,9 +624,10 @@ public class Token : MonoBehaviour
         List<Token> Tokens2 = new List<Token>();
         foreach (Token NewToken in Board.board.TokenList)
         {
-            if (NewToken && NewToken.Info.TipoToken != TipoToken.Token)
+            if (NewToken)
             {
-                if (!NewToken.Aparecendo
+                if (NewToken.Info.TipoToken != TipoToken.Token
+                    && !NewToken.Aparecendo
                     && !NewToken.AnimandoTween
                     && !NewToken.Morrendo
                     && !NewToken.Blocked
@@ -682,6 +684,7 @@ public class Token : MonoBehaviour
         if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B && _LastTokenTouched == this)
         {
             ExplodePowerUp();
+            _LastTokenTouched = null;
         }
         if (PodeFocar())
         {
@@ -794,7 +797,7 @@ public class Token : MonoBehaviour
         FazendoSwapCom.CheckCombinandoCom();
         // Tweens still running are completed so the tokens sit exactly on their tabs.
         transform.DOKill(true);
-        FazendoSwapCom.DOKill(true);
+        FazendoSwapCom.transform.DOKill(true);
         if (CombinandoComTotal == 0 && FazendoSwapCom.CombinandoComTotal == 0)
         {
             if (Info.TipoToken >= TipoToken.PowerUp01 && Info.TipoToken <= TipoToken.PowerUp03B)
@@ -1047,8 +1050,15 @@ public class Token : MonoBehaviour
             Desanexa();
             DarkTonic.MasterAudio.MasterAudio.PlaySound("levelitem_found");
             Transform KeyFound = PoolManager.Pools["BoardItems"].Spawn("KeyFound", transform.position, Quaternion.identity);
-            // Key4 is the fallback, so a key whose lock is missing leads to a null Destino.
+            // Key4 is the fallback, so a key whose lock is missing leads to a null Destino; such a
+            // key is only taken away.
             Token Destino = Info.TipoToken == TipoToken.Key1 ? Board.board.Lock1 : Info.TipoToken == TipoToken.Key2 ? Board.board.Lock2 : Info.TipoToken == TipoToken.Key3 ? Board.board.Lock3 : Board.board.Lock4;
+            if (!Destino)
+            {
+                PoolManager.Pools["BoardItems"].Despawn(KeyFound);
+                Despawn();
+                return;
+            }
             KeyFound.GetComponent<SpriteRenderer>().sprite = Board.board.getTokenSprite("key");
             KeyFound.GetComponent<SpriteRenderer>().color = Color.white;
             KeyFound.transform.DOScale(Vector3.one * 1.2f, 1f).SetEase(Ease.InOutBack);
@@ -1534,7 +1544,7 @@ public class Token : MonoBehaviour
             ItemSprite.transform.DOLocalRotate(new Vector3(0, 0, 8f), 3f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             ItemSprite.transform.DOScale(new Vector3(0.85f, 0.85f, 0.85f), 4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         }
-        if (_tipo == TipoToken.Token)
+        if (_tipo == TipoToken.Token || _tipo == TipoToken.LevelItem)
         {
             Board.board.TotalTokensLivres++;
         }
@@ -1794,7 +1804,7 @@ public class Token : MonoBehaviour
         }
         if (PresoPattern != TabObstacle.None)
         {
-            if (PresoPattern == TabObstacle.Chain)
+            if (PresoPattern == TabObstacle.Chain && !DOTween.IsTweening(Obstacle.transform))
             {
                 Obstacle.transform.DOScale(Vector3.one * 1.1f, 0.6f).SetEase(Ease.InOutBounce).OnComplete(() =>
                 {
@@ -1968,6 +1978,11 @@ public class Token : MonoBehaviour
     {
         BoardTab Tab1 = Anexasdoem;
         BoardTab Tab2 = _token.Anexasdoem;
+        // A token paired with itself stays where it is.
+        if (_token == this)
+        {
+            return;
+        }
 
         Desanexa(); FazendoShuffleCom.Desanexa();
 

@@ -100,6 +100,17 @@ public class LevelTests : GameTest
         Assert.True(Enumerable.Range(1, 8).All(c => Enumerable.Range(1, 8).All(r => At(c, r))));
     }
 
+    [Fact]
+    public void TheBoardDisabledAndEnabledAgainStillTicksOnce()
+    {
+        Play(5);
+        B.enabled = false;
+        B.enabled = true;
+        var before = B.LastLevelItemTickCount;
+        Run("wait 1");
+        Assert.InRange(B.LastLevelItemTickCount - before, 0.1f, 0.25f);
+    }
+
     // The mouse pressed on one cell, moved to another and released, a frame each (the swap command, without its wait).
     static void Drag(int c1, int r1, int c2, int r2)
     {

@@ -208,6 +208,10 @@ public class PowerUpTests : GameTest
     public void TheWhirlwindIsPressedAndShufflesTheBoard()
     {
         Play(18, null, LevelPowerUps.Whirlwind);
+        var self = At(3, 4);
+        self.FazShuffleCom(self);
+        Assert.DoesNotContain("Exception", Run("wait 4"));
+        Assert.Equal(self, At(3, 4));
         var before = B.TokenList.Where(t => t.Info.TipoToken == TipoToken.Token).ToDictionary(t => t, t => t.Anexasdoem);
         Run("powerup Whirlwind");
         Assert.True(before.Count(p => p.Key.Anexasdoem != p.Value) > 30);
@@ -240,6 +244,10 @@ public class PowerUpTests : GameTest
         Assert.False(B.Tabs[7, 7].IsInvisibleOrLocked());
         Assert.DoesNotContain(B.TokenList, t => t.Info.TipoToken == TipoToken.Key1 || t.Info.TipoToken == TipoToken.Lock1);
         Assert.Equal((TipoToken.NoToken, TipoToken.NoToken, TipoToken.Token), (Kind(1, 1), Kind(5, 1), Kind(7, 7)));
+        // A second key of the group finds no lock left to open.
+        B.Tabs[3, 8].SpawnToken(false, TipoToken.Key1);
+        Assert.DoesNotContain("Exception", Run("wait 4"));
+        Assert.DoesNotContain(B.TokenList, t => t.Info.TipoToken == TipoToken.Key1);
     }
 
     [Fact]
