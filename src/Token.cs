@@ -624,10 +624,9 @@ public class Token : MonoBehaviour
         List<Token> Tokens2 = new List<Token>();
         foreach (Token NewToken in Board.board.TokenList)
         {
-            if (NewToken)
+            if (NewToken && NewToken.Info.TipoToken != TipoToken.Token)
             {
-                if (NewToken.Info.TipoToken != TipoToken.Token
-                    && !NewToken.Aparecendo
+                if (!NewToken.Aparecendo
                     && !NewToken.AnimandoTween
                     && !NewToken.Morrendo
                     && !NewToken.Blocked
