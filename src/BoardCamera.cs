@@ -10,7 +10,7 @@ public class BoardCamera : MonoBehaviour
 		this.selectedCamera = base.gameObject.GetComponent<Camera>();
 	}
 
-	private void Start()
+	private void OnEnable()
 	{
 		if (this.UseEasyTouch)
 		{

@@ -756,10 +756,16 @@ public class BoardEditor : MonoBehaviour
 
 	/// <summary>
 	/// Saves the current level before leaving it. Navigating away therefore always writes the board
-	/// being left.
+	/// being left; a board with no level number opens Save As and stays.
 	/// </summary>
 	public void NextLevel()
 	{
+		if (Board.board.Info.Level == -1)
+		{
+			SaveAs();
+			return;
+		}
+
 		SaveOk();
 		BoardSaveLoad.ClearCurrentBoard();
 		StartCoroutine(NextLevelCoroutine());
@@ -789,6 +795,12 @@ public class BoardEditor : MonoBehaviour
 
 	public void PriorLevel()
 	{
+		if (Board.board.Info.Level == -1)
+		{
+			SaveAs();
+			return;
+		}
+
 		SaveOk();
 		BoardSaveLoad.ClearCurrentBoard();
 		StartCoroutine(PriorLevelCoroutine());

@@ -737,8 +737,9 @@ public class BoardTab : MonoBehaviour
             Token.TrocaTipo(_save.Token);
         }
 
-        // Bigrock types are taken as a block of values right after Bigrock_08 through Bigrock_08 +
-        // 6. This relies on the order of the TipoToken enum.
+        // The six power-up tokens (PowerUpHammer to PowerUpWhirlwind) are the values right after
+        // Bigrock_08; this relies on the order of the TipoToken enum. Big-rock pieces are not
+        // spawned here: the centre's BigRock pattern below spawns them.
         if (_save.TipoToken > TipoToken.Bigrock_08 && _save.TipoToken <= TipoToken.Bigrock_08 + 6)
         {
             SpawnToken(false, _save.TipoToken);

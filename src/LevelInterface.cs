@@ -208,9 +208,9 @@ public class LevelInterface : MonoBehaviour
                 }
             }
 
-            // This runs independently of the moves check; if both fail in the same step,
-            // formTimeOver is still reached because the Modals count is not checked again here.
-            if (!Board.board.HasTimeLeft())
+            // Playing is checked again, so if both fail in the same step only the no-moves
+            // dialog opens.
+            if (Playing && !Board.board.HasTimeLeft())
             {
                 if (Board.board.LastMovementTickCount > 1.0f && Board.board.LastSpawnTickCount > 1.0f)
                 {

@@ -16,7 +16,7 @@ public class LevelObjectives : MonoBehaviour
 
 	public static LevelObjectives instance;
 
-	void Awake()
+	void OnEnable()
 	{
 		instance = this;
 	}

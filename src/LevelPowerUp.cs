@@ -454,10 +454,9 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             // higher.
             bool Repete = true;
             var OldPresoPattern = tokenToKill.PresoPattern;
-            while (Repete)
+            // A destroyed token ends the repeats, since nothing is left to hit.
+            while (Repete && tokenToKill)
             {
-                // If the token is destroyed, the loop keeps running without yielding and Repete is
-                // never updated.
                 if (tokenToKill)
                 {
                     ItemSpriteRect.DOLocalRotate(new Vector3(0, 0, 70f), 0.3f).SetEase(Ease.OutBounce);

@@ -62,6 +62,7 @@ public class LevelPowerUpBar : MonoBehaviour
        if(!ActivePowerUp)
         {
             TokensAfetados.Clear();
+            TokenEmFoco = null;
         }
 
        // Cheat key: each press unlocks every power-up and steps its level 1, 2, 3, then wraps back
@@ -90,8 +91,8 @@ public class LevelPowerUpBar : MonoBehaviour
             if(ActivePowerUp)
             {
                 TokensAfetados.Clear();
-                // The focus is only updated while a power-up is active, so on activation the next
-                // hover change starts from whatever token was last stored.
+                // The focus is cleared while no power-up is active, so on activation the hovered
+                // token is read afresh.
                 TokenEmFoco = Board.board.TokenMouseOver;
 
                 if (TokenEmFoco)

@@ -100,9 +100,9 @@ public class LevelScore : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             TimeLeft = Board.board.Info.TimeLimit - CurrentTime;
             if (CurrentTime <= Board.board.Info.Star3Time)
             {
-                // At CurrentTime 0 this is Star3BarPos, and it falls as time approaches Star3Time.
+                // At CurrentTime 0 this is the full 472, and it falls to Star3BarPos at Star3Time.
                 // Star3Time of zero makes the divide produce infinity or NaN.
-                FillAmount = Star3BarPos - ((472 - Star3BarPos) * ((float)CurrentTime / (float)Board.board.Info.Star3Time));
+                FillAmount = 472 - ((472 - Star3BarPos) * ((float)CurrentTime / (float)Board.board.Info.Star3Time));
             }
             else if (CurrentTime <= Board.board.Info.Star2Time)
             {
@@ -116,9 +116,9 @@ public class LevelScore : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                     Star3Image.transform.parent.GetComponent<CanvasGroup>().DOFade(0f, 1.5f).SetDelay(1.5f);
                     Moves3Star.gameObject.SetActive(false);
                 }
-                // Divisor is Star3Time minus Star2Time, normally negative, so the term falls as
-                // time passes. Equal thresholds divide by zero.
-                FillAmount = Star2BarPos + ((Star3BarPos - Star2BarPos) * ((float)(CurrentTime - Board.board.Info.Star3Time) / (float)(Board.board.Info.Star3Time - Board.board.Info.Star2Time)));
+                // Divisor is Star3Time minus Star2Time, normally negative, so the term falls from
+                // Star3BarPos to Star2BarPos as time passes. Equal thresholds divide by zero.
+                FillAmount = Star3BarPos + ((Star3BarPos - Star2BarPos) * ((float)(CurrentTime - Board.board.Info.Star3Time) / (float)(Board.board.Info.Star3Time - Board.board.Info.Star2Time)));
             }
             else
             {
@@ -175,7 +175,7 @@ public class LevelScore : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             {
                 // Same layout as the timed branch, with moves in place of seconds; a Star3Moves of
                 // zero divides by zero.
-                FillAmount = Star3BarPos - ((472 - Star3BarPos) * ((float)CurrentLevelMoves / (float)Board.board.Info.Star3Moves));
+                FillAmount = 472 - ((472 - Star3BarPos) * ((float)CurrentLevelMoves / (float)Board.board.Info.Star3Moves));
             }
             else if (CurrentLevelMoves <= Board.board.Info.Star2Moves)
             {
@@ -187,7 +187,7 @@ public class LevelScore : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                     Star3Image.transform.parent.GetComponent<CanvasGroup>().DOFade(0f, 1.5f).SetDelay(1.5f);
                     Moves3Star.gameObject.SetActive(false);
                 }
-                FillAmount = Star2BarPos + ((Star3BarPos - Star2BarPos) * ((float)(CurrentLevelMoves - Board.board.Info.Star3Moves) / (float)(Board.board.Info.Star3Moves - Board.board.Info.Star2Moves)));
+                FillAmount = Star3BarPos + ((Star3BarPos - Star2BarPos) * ((float)(CurrentLevelMoves - Board.board.Info.Star3Moves) / (float)(Board.board.Info.Star3Moves - Board.board.Info.Star2Moves)));
             }
             else
             {

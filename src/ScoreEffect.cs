@@ -32,9 +32,9 @@ public class ScoreEffect : MonoBehaviour
     {
         ScoreEffect Effect = PoolManager.Pools["BoardItems"].Spawn("prefab_score", _position, Quaternion.identity).GetComponent<ScoreEffect>();
 
-        // Score is truncated to int for the label but multiplied by the float multiplier for
-        // points, so 10.7 at x1.5 shows "+15" yet adds 16.
-        Effect.Animate((int)_score, Multiplier);
+        // The label shows the same truncated product that is added as points, so 10.7 at x1.5
+        // shows "+16" and adds 16.
+        Effect.Animate(_score, Multiplier);
         Effect.label.gameObject.GetComponent<Renderer>().sortingOrder = 10;
 
         Main.main.Player.SaveData.Score += (int)(_score * Multiplier);
@@ -55,7 +55,7 @@ public class ScoreEffect : MonoBehaviour
 
     void Animate(float score, float BonusMultiplier)
     {
-        label.text = "+" + (score * BonusMultiplier); 
+        label.text = "+" + (int)(score * BonusMultiplier); 
         label.transform.localScale = new Vector3(0, 0, 1);
 
         label.color = new Color(label.color.r, label.color.g, label.color.b, 1);

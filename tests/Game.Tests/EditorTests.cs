@@ -108,8 +108,9 @@ public class EditorTests : GameTest
     public void SaveAsSaveLoadAndNextPriorGoThroughTheLevelFiles()
     {
         OpenEditor();
-        Run("click btRock", "paint 2 2", "press BoardEditor.SaveAs");
+        Run("click btRock", "paint 2 2", "key RightArrow");
         Assert.Contains("formSave casual: 150 slots, files: ; this level: ", Run("show"));
+        Assert.Equal((-1, TipoToken.Rock), (Info.Level, Kind(2, 2)));
         Run("slot 8", "click btGate", "paint 3 3", "press BoardEditor.SaveAs", "slot 7");
         Assert.Contains("formSave casual: 150 slots, files: 8; this level: 7", Run("press BoardEditor.SaveAs", "show"));
         Run("slot 7 expert");

@@ -155,6 +155,18 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void PinchZoomStillWorksAfterTheBoardCameraIsDisabledAndEnabledAgain()
+    {
+        Play(5);
+        var camera = BoardCamera.instance;
+        camera.enabled = false;
+        camera.enabled = true;
+        var size = camera.selectedCamera.orthographicSize;
+        HedgehogTeam.EasyTouch.EasyTouch.On_PinchIn?.Invoke(new HedgehogTeam.EasyTouch.Gesture { deltaPinch = 50 });
+        Assert.Equal(size - 0.1f, camera.selectedCamera.orthographicSize, 0.001);
+    }
+
+    [Fact]
     public void AHintArrowShowsAfterIdleTimeAndABoardWithNoMoveShuffles()
     {
         Play(5);
@@ -214,6 +226,22 @@ public class LevelTests : GameTest
             Run("press Dialog@formLevelCompleted.CloseDialog", "wait 0.5");
         }
         Assert.Equal((3, 5, 30), (save.LevelInfo(1).Stars, save.LevelInfo(1).Movements, save.LevelInfo(1).Time));
+    }
+
+    [Fact]
+    public void TheStarBarFallsFromFullToTheThirdStarMarkAndThenToTheSecond()
+    {
+        var save = Play(1);
+        var score = LevelScore.instance;
+        (score.FillBarRectTransform, score.Star3BarPos, score.Star2BarPos) = ((RectTransform)Build.Obj("FillBar", score.transform).transform, 350, 240);
+        // Bar height is 118 plus 472 at the start, 350 at the third-star threshold and 240 at the second.
+        foreach (var (mode, used, height) in new[] { (GameMode.gmChallenge, 7, 529), (GameMode.gmChallenge, 15, 413), (GameMode.gmTimed, 36, 529), (GameMode.gmTimed, 84, 413) })
+        {
+            save.GameMode = mode;
+            (B.Statistics.Movements, B.Statistics.TimePlaying) = mode == GameMode.gmChallenge ? (used, 0) : (0, used);
+            Run("wait 0.6");
+            Assert.Equal(height, score.FillBarRectTransform.sizeDelta.y, 0.01);
+        }
     }
 
     [Fact]
