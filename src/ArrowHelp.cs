@@ -12,6 +12,7 @@ public class ArrowHelp : MonoBehaviour
 
     [Header("Runtime")]
     public Tweener Arrow;
+    public Vector2 Anchor;
     public bool UpdatePosition = true;
 
     void Awake()
@@ -22,7 +23,16 @@ public class ArrowHelp : MonoBehaviour
 
     public void OnDisable()
     {
+        // A bob stopped mid-swing puts the arrow back on its resting anchor, so the next one starts there.
+        if (Arrow != null)
+            GetComponent<RectTransform>().anchoredPosition = Anchor;
         Arrow.Kill(false);
+        Arrow = null;
+        // A fade still running would start a second bob when it ends; OnEnable fades in again.
+        if (Image)
+            Image.DOKill();
+        if (SpriteRenderer)
+            SpriteRenderer.DOKill();
     }
 
     void Update()
@@ -35,7 +45,8 @@ public class ArrowHelp : MonoBehaviour
     public void Show(Vector3 pos, Vector2 offSet, Vector3 rotation)
     {
         UpdatePosition = true;
-        gameObject.SetActive(true);
+        // Turned off first so that Show turning it on again fires OnEnable even when it was already showing.
+        gameObject.SetActive(false);
         Arrow.Kill(false);
         Offset = offSet;
         Pos = pos;
@@ -75,6 +86,7 @@ public class ArrowHelp : MonoBehaviour
     {
         // Relative yoyo loop, so the arrow swings between its resting anchor and that anchor plus
         // Offset for ever until killed.
+        Anchor = GetComponent<RectTransform>().anchoredPosition;
         Arrow = GetComponent<RectTransform>().DOAnchorPos(Offset, 1f).SetRelative().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
     }
 }

@@ -104,8 +104,8 @@ public static class Dialogs
         {
             Modals.Remove(_dialog);
         }
-        // Black is used unchecked here, unlike in ShowDialog.
-        DOTween.ToAlpha(() => _dialog.Black.color, x => _dialog.Black.color = x, 0f, 0.2f);
+        if (_dialog.Black != null)
+            DOTween.ToAlpha(() => _dialog.Black.color, x => _dialog.Black.color = x, 0f, 0.2f);
 
         switch (_dialog.ShowEffect)
         {
@@ -148,7 +148,7 @@ public static class Dialogs
 
             case ShowDialogEffect.Move:
                 MasterAudio.PlaySound("sfx-frame-show");
-                _dialog.transform.DOMoveY(-1000, 0.5f).SetEase(Ease.InBack).SetDelay(0.2f).OnComplete(() =>
+                _dialog.transform.DOMoveY(-1000, 0.5f).SetRelative().SetEase(Ease.InBack).SetDelay(0.2f).OnComplete(() =>
 
                 {
 

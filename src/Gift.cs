@@ -12,10 +12,10 @@ public class Gift : MonoBehaviour
 	}
 
 	// Token: 0x06001A20 RID: 6688 RVA: 0x000C8418 File Offset: 0x000C6618
-	private void Start()
+	private void OnEnable()
 	{
 		base.transform.localEulerAngles = new Vector3(0f, 0f, -15f);
-		// Swings from -15 to 15 degrees and back every 4 s, with no end.
+		// Swings from -15 to 15 degrees and back every 4 s, until OnDisable stops it.
 		base.transform.DORotate(new Vector3(0f, 0f, 15f), 4f, RotateMode.Fast).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
 	}
 

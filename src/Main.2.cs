@@ -105,7 +105,7 @@ public class Main : MainBase
             this.SaveData.CustomCursor = !Main.main.Config.NoCustomCursor;
 
             this.SetFullScreen(this.SaveData.FullScreen);
-            Main.main.SetCustomCursor(true);
+            Main.main.SetCustomCursor(this.SaveData.CustomCursor);
         }
 
         // A full-game config always marks the game unlocked, whatever the save says.

@@ -338,15 +338,21 @@ public class BaseSaveData
         // Cursor customizado
         _CustomCursor = CustomCursor;
 
-        // Modo de jogo
-        _GameMode = Main.main.Player.SaveData.GameMode;
+        // The player's settings only while a player is active.
+        if (Main.main.Player != null)
+        {
+            // Modo de jogo
+            _GameMode = Main.main.Player.SaveData.GameMode;
 
-        // DificuldadE
-        _Difficulty = Main.main.Player.SaveData.Difficulty;
+            // DificuldadE
+            _Difficulty = Main.main.Player.SaveData.Difficulty;
 
-        // Ajuda, dica e idioma
-        _ShowHelp = Main.main.Player.SaveData.ShowHelp;
-        _ShowHint = Main.main.Player.SaveData.ShowHint;
+            // Ajuda e dica
+            _ShowHelp = Main.main.Player.SaveData.ShowHelp;
+            _ShowHint = Main.main.Player.SaveData.ShowHint;
+        }
+
+        // Idioma
         _GameLanguage = GameLanguage;
     }
 
@@ -356,8 +362,8 @@ public class BaseSaveData
     /// <returns></returns>
     public bool ChangedGameMode()
     {
-        // Compares only Difficulty against the value captured by Backup.
-        return _Difficulty != Main.main.Player.SaveData.Difficulty;
+        // Compares only Difficulty against the value captured by Backup; without a player nothing changed.
+        return Main.main.Player != null && _Difficulty != Main.main.Player.SaveData.Difficulty;
     }
 
     /// <summary>
@@ -377,21 +383,26 @@ public class BaseSaveData
         // Cursor customizado
         CustomCursor = _CustomCursor;
 
-        // Modo de jogo
-        Main.main.Player.SaveData.GameMode = _GameMode;
+        // The player's settings only while a player is active.
+        if (Main.main.Player != null)
+        {
+            // Modo de jogo
+            Main.main.Player.SaveData.GameMode = _GameMode;
 
-        // DificuldadE
-        Main.main.Player.SaveData.Difficulty = _Difficulty;
+            // DificuldadE
+            Main.main.Player.SaveData.Difficulty = _Difficulty;
 
-        // Ajuda, dica e idioma
-        Main.main.Player.SaveData.ShowHelp = _ShowHelp;
-        Main.main.Player.SaveData.ShowHint = _ShowHint;
+            // Ajuda e dica
+            Main.main.Player.SaveData.ShowHelp = _ShowHelp;
+            Main.main.Player.SaveData.ShowHint = _ShowHint;
+        }
+
+        // Idioma
         GameLanguage = _GameLanguage;
         LocalizationManager.CurrentLanguage = GameLanguage;
 
         // Going through the setters applies the restored values to the screen, cursor and
-        // SaveData. SetFullScreen also schedules a resolution change. Backup and Restore both read
-        // Main.main.Player, so a player must be active.
+        // SaveData. SetFullScreen also schedules a resolution change.
         Main.main.SetFullScreen(FullScreen);
         Main.main.SetMusicVolume(MusicVolume);
         Main.main.SetSFXVolume(SfxVolume);

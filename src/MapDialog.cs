@@ -168,8 +168,10 @@ public class MapDialog : MonoBehaviour
             BoxDialogTitleRightLabel.text = LocalizationManager.GetTranslation("char" + _Char);
         }
 
-        // Character 1 is always kept on screen, so a second speaker appears beside them.
-        ShowCharIfNeeded(1, ref Delay);
+        // Character 1 is kept on screen, so a second speaker appears beside them, unless that
+        // speaker is Alone.
+        if (_Char == 1 || !ActiveDialog.Alone)
+            ShowCharIfNeeded(1, ref Delay);
         ShowCharIfNeeded(_Char, ref Delay);
 
         // The "ending" tag keeps the box invisible; otherwise NeedFadeDialog fades it in once over

@@ -28,14 +28,17 @@ public class PublisherSplash : MonoBehaviour
 	private IEnumerator LoadSplash1()
 	{
 		// Paths with a scheme, as StreamingAssets has on some platforms, must go through WWW;
-		// plain paths are read straight from disk.
+		// plain paths are read straight from disk. Each read of www.texture makes a new texture,
+		// so it is read once.
 		if (this.Splash1File.Contains("://"))
 		{
 			WWW www = new WWW(this.Splash1File);
 			yield return www;
-			if (www.texture)
+			Texture2D texture = www.texture;
+			www.Dispose();
+			if (texture)
 			{
-				this.Splash1 = Sprite.Create(www.texture, new Rect(0f, 0f, (float)www.texture.width, (float)www.texture.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash1 = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		else
@@ -61,9 +64,11 @@ public class PublisherSplash : MonoBehaviour
 		{
 			WWW www = new WWW(this.Splash2File);
 			yield return www;
-			if (www.texture)
+			Texture2D texture = www.texture;
+			www.Dispose();
+			if (texture)
 			{
-				this.Splash2 = Sprite.Create(www.texture, new Rect(0f, 0f, (float)www.texture.width, (float)www.texture.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash2 = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		else
@@ -85,9 +90,11 @@ public class PublisherSplash : MonoBehaviour
 		{
 			WWW www = new WWW(this.Splash3File);
 			yield return www;
-			if (www.texture)
+			Texture2D texture = www.texture;
+			www.Dispose();
+			if (texture)
 			{
-				this.Splash3 = Sprite.Create(www.texture, new Rect(0f, 0f, (float)www.texture.width, (float)www.texture.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash3 = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		else

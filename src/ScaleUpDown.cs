@@ -24,15 +24,13 @@ public class ScaleUpDown : MonoBehaviour
     void Update()
     {
 
+        // While not Active the scale rests at its default instead of pulsing.
         if (!Active)
         {
             getScale();
 
         }
-
-
-
-        if (UpDown == 0)
+        else if (UpDown == 0)
         {
             ScaleAnim += Time.deltaTime * Speed;
             Scale = new Vector3(ScaleX ? ScaleAnim : 1, ScaleY ? ScaleAnim : 1, ScaleZ ? ScaleAnim : 1);

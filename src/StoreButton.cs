@@ -71,7 +71,7 @@ public class StoreButton : MonoBehaviour
         // Completing the running shake first returns the padlock to its rest rotation, so rapid
         // taps don't stack rotations.
         PadLock.transform.DOKill(true);
-        PadLock.transform.DOShakeRotation((0.5f + Strength == 5 ? 0f : 0.4f), new Vector3(0, 0, Strength));
+        PadLock.transform.DOShakeRotation(0.5f + (Strength == 5 ? 0f : 0.4f), new Vector3(0, 0, Strength));
     }
 
     public void FadeOutButton()

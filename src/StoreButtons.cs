@@ -79,8 +79,6 @@ public class StoreButtons : MonoBehaviour
                         ActiveButtonIndex = x;
                         NexIndex=false;
                     }
-
-            ReorderButtons(0);
         }
 
         // Clamps the window so four items stay visible. For example, 10 items allow at most index
@@ -89,6 +87,8 @@ public class StoreButtons : MonoBehaviour
         {
             ActiveButtonIndex--;
         }
+
+        ReorderButtons(0);
     }
 
     /// <summary>

@@ -45,12 +45,13 @@ public class UIDisableInput
         {
             Disable();
         }
-        else if (--disableCount == 0)
+        else if (--disableCount <= 0)
         {
             UpdateState(true);
-            if (disableCount > 0)
+            if (disableCount < 0)
             {
                 UnityEngine.Debug.LogWarning("Warning UIDisableInput.Enable called more than Disable");
+                disableCount = 0;
             }
         }
     }

@@ -37,6 +37,8 @@ public class formLevelCompleted : MonoBehaviour {
 
     private void OnEnable() {
 
+        // Each showing starts at the normal pace, whatever key was held on the last one.
+        Turbo = 1.4f;
         // The coroutine runs at once up to its first wait, so rating and saving finish before the
         // labels below are reset.
         StartCoroutine("DoTheMagic");
@@ -292,7 +294,7 @@ public class formLevelCompleted : MonoBehaviour {
 
 
     /// <summary>
-    /// Pacing factor for every wait and counter on this screen; Start also sets 1.4.
+    /// Pacing factor for every wait and counter on this screen; Start and OnEnable also set 1.4.
     /// </summary>
     public float Turbo = 1.4f;
     private void Update() {

@@ -10,6 +10,7 @@ using DG.Tweening;
 public class formRate : MonoBehaviour
 {
 	public Button btRateNow;
+	Vector3 rateNowScale;
 
 	// Use this for initialization
 	void Start()
@@ -27,7 +28,9 @@ public class formRate : MonoBehaviour
 	public void OnEnable()
 	{
 		// Pulses the scale by +0.15 relative to the current scale, looping forever. OnDisable
-		// kills the tween so enabling again does not stack a second one.
+		// kills the tween and puts the scale back, so enabling again neither stacks a second one
+		// nor starts from an enlarged button.
+		rateNowScale = btRateNow.transform.localScale;
 		btRateNow.transform.DOScale(Vector3.one * 0.15f, 1).SetRelative().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
 	}
 	/// <summary>
@@ -36,6 +39,7 @@ public class formRate : MonoBehaviour
 	public void OnDisable()
 	{
 		DOTween.Kill (btRateNow.transform);
+		btRateNow.transform.localScale = rateNowScale;
 	}
 
 	/// <summary>

@@ -82,11 +82,14 @@ public class interfaceOptions : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads Main.main.Player with no null check, so a player must exist whenever this runs.
-    /// FixedUpdate calls it on every physics step.
+    /// Leaves the labels as they are while there is no player. FixedUpdate calls it on every
+    /// physics step.
     /// </summary>
     void UpdateGameMode()
     {
+        if (Main.main.Player == null)
+            return;
+
         // A mode outside these three cases leaves the previous label text unchanged.
         switch (Main.main.Player.SaveData.GameMode)
         {

@@ -12,6 +12,7 @@ public class labelCounter : MonoBehaviour
     public string StringFormat;
     float _oldvalue;
     float _value;
+    Tween counting;
 
     public float Value
     {
@@ -28,8 +29,10 @@ public class labelCounter : MonoBehaviour
             }
             else
             {
+                // A count still running is stopped, so only the new one writes the label.
+                counting.Kill();
                 if (_oldvalue != _value)
-                    DOTween.To(() => _oldvalue, x => { _value = x; updatelabel(_value); }, _value, 1.0f);
+                    counting = DOTween.To(() => _oldvalue, x => { _value = x; updatelabel(_value); }, _value, 1.0f);
             }
         }
     }
@@ -45,6 +48,11 @@ public class labelCounter : MonoBehaviour
     void Start()
     {
 
+    }
+
+    void OnDestroy()
+    {
+        counting.Kill();
     }
 
 

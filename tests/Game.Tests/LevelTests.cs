@@ -155,6 +155,15 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void ACoinBonusPopsUpWhereItIsSpawned()
+    {
+        Play(5);
+        var at = new Vector3(120, 80, 0);
+        TWD.UI.CoinBonus.Spawn(50, at);
+        Assert.Contains(at, UnityEngine.Object.FindObjectsOfType<TWD.UI.CoinBonus>().Select(c => c.transform.position));
+    }
+
+    [Fact]
     public void AHintArrowShowsAfterIdleTimeAndABoardWithNoMoveShuffles()
     {
         Play(5);
@@ -267,6 +276,21 @@ public class LevelTests : GameTest
         Assert.Contains(Main.main.formQuitGame, Dialogs.Modals);
         Run("press LevelInterface.MainMenu");
         Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheHelpArrowMovedWhileShowingFadesInAgainAndHiddenMidSwingGoesBackToRest()
+    {
+        Play(1);
+        var arrow = LevelInterface.instance.ArrowHelp;
+        arrow.Show(new Vector3(300, 230, 0), new Vector2(0, 50), Vector3.zero);
+        Run("wait 1");
+        arrow.Show(new Vector3(0, 250, 0), new Vector2(50, 0), Vector3.zero);
+        var rest = ((RectTransform)arrow.transform).anchoredPosition;
+        Run("wait 1");
+        Assert.Equal(1f, arrow.Image.color.a);
+        arrow.gameObject.SetActive(false);
+        Assert.Equal(rest, ((RectTransform)arrow.transform).anchoredPosition);
     }
 
     [Fact]

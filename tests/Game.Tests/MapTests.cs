@@ -111,6 +111,16 @@ public class MapTests : GameTest
     }
 
     [Fact]
+    public void StoreOpenedAgainShowsFourItemsWhenTheFirstUnboughtIsAmongTheLast()
+    {
+        var bought = new[] { "pumpkin", "skull", "hat", "hand", "broom" };
+        OpenMap(4, 1, 0, bought);
+        foreach (var b in Map.instance.StoreButtons.StoreButtonsList) (b.SchoolItemSave.Locked, b.SchoolItemSave.Bought) = (false, bought.Contains(b.SchoolItem.ItemName) ? 1 : -1);
+        Run("press Map.School", "wait 1", "press SchoolScreen.Map", "wait 1", "press Map.School", "wait 1");
+        Assert.Equal(new[] { -162.5f, -51.5f, 59.5f, 170.5f }, new[] { "hand", "broom", "cauldron", "coffin" }.Select(n => ((RectTransform)Item(n).transform).anchoredPosition.x));
+    }
+
+    [Fact]
     public void BuyingWithTooLittleGoldShowsWhatIsMissing()
     {
         var save = OpenMap(4, 1, 50);

@@ -151,6 +151,17 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void OptionsWorkBeforeThereIsAPlayerAndCancelPutsTheVolumeBack()
+    {
+        Boot();
+        var music = Main.main.SaveData.MusicVolume;
+        Run("press MainMenu.Options", "set interfaceOptions.MusicVolume 0.1", "press interfaceOptions.Cancel");
+        Assert.Equal(music, Main.main.SaveData.MusicVolume);
+        Assert.DoesNotContain(Main.main.formOptions, Dialogs.Modals);
+        Assert.DoesNotContain("Exception", Output.ToString());
+    }
+
+    [Fact]
     public void CancelPutsEverySettingBack()
     {
         Players("Ann");

@@ -43,15 +43,14 @@ namespace TWD.UI
 
         private IEnumerator Animate(float coins, float Delay = 0f, GameObject getPositionFrom = null)
         {
-            Vector3 customPos = Vector3.zero;
+            Vector3 customPos = base.transform.position;
             bool customPosition = getPositionFrom != null;
             if (customPosition)
             {
                 customPos = getPositionFrom.transform.position;
             }
             base.transform.localScale = Vector3.one;
-            // With no getPositionFrom the pop-up is put at the world origin, not at the spawn
-            // position.
+            // With no getPositionFrom the pop-up stays at the spawn position.
             base.transform.position = customPos;
             // Scale is held at zero during the delay so nothing shows before it starts.
             base.transform.localScale = Vector3.zero;
@@ -91,7 +90,7 @@ namespace TWD.UI
         private void Some()
         {
             MasterAudio.PlaySound("sfx-coins", 1f, null, 0f, null, null, false, false);
-            Board.board.Statistics.CoinsAnimating -= this.Coins;
+            Board.board.Statistics.CoinsAnimating -= (int)this.Coins;
             // Finishes any pulse still running on the label so it starts the new one from its
             // resting scale.
             LevelInterface.instance.labelCoin.transform.DOKill(true);
