@@ -197,12 +197,16 @@ public class interfaceOptions : MonoBehaviour
 
     public void ShowHelp(bool _value)
     {
-        Main.main.Player.SaveData.ShowHelp = _value;
+        // A per-player setting, so nothing is kept while there is no player.
+        if (Main.main.Player != null)
+            Main.main.Player.SaveData.ShowHelp = _value;
     }
 
     public void ShowHint(bool _value)
     {
-        Main.main.Player.SaveData.ShowHint = _value;
+        // A per-player setting, so nothing is kept while there is no player.
+        if (Main.main.Player != null)
+            Main.main.Player.SaveData.ShowHint = _value;
     }
 
     public void CustomCursor(bool _value)

@@ -155,7 +155,7 @@ public class PlayerTests : GameTest
     {
         Boot();
         var music = Main.main.SaveData.MusicVolume;
-        Run("press MainMenu.Options", "set interfaceOptions.MusicVolume 0.1", "press interfaceOptions.Cancel");
+        Run("press MainMenu.Options", "set interfaceOptions.MusicVolume 0.1", "set interfaceOptions.cbShowHelp true", "press interfaceOptions.Cancel");
         Assert.Equal(music, Main.main.SaveData.MusicVolume);
         Assert.DoesNotContain(Main.main.formOptions, Dialogs.Modals);
         Assert.DoesNotContain("Exception", Output.ToString());
