@@ -781,15 +781,15 @@ public class BoardEditor : MonoBehaviour
 		{
 			Main.main.Player.SaveData.Level++;
 			// The difficulty of the level being left decides which set is browsed. If no next
-			// level exists, the index steps back and the cleared board stays empty.
+			// level exists, the index steps back and that level is loaded again.
 			if (!BoardSaveLoad.Load(Main.main.Player.SaveData.Level, true))
-				Main.main.Player.SaveData.Level--;
+				BoardSaveLoad.Load(--Main.main.Player.SaveData.Level, true);
 		}
 		else
 		{
 			Main.main.Player.SaveData.Level++;
 			if (!BoardSaveLoad.Load(Main.main.Player.SaveData.Level, false))
-				Main.main.Player.SaveData.Level--;
+				BoardSaveLoad.Load(--Main.main.Player.SaveData.Level, false);
 		}
 	}
 
@@ -814,13 +814,13 @@ public class BoardEditor : MonoBehaviour
 		{
 			Main.main.Player.SaveData.Level--;
 			if (!BoardSaveLoad.Load(Main.main.Player.SaveData.Level, true))
-				Main.main.Player.SaveData.Level++;
+				BoardSaveLoad.Load(++Main.main.Player.SaveData.Level, true);
 		}
 		else
 		{
 			Main.main.Player.SaveData.Level--;
 			if (!BoardSaveLoad.Load(Main.main.Player.SaveData.Level, false))
-				Main.main.Player.SaveData.Level++;
+				BoardSaveLoad.Load(++Main.main.Player.SaveData.Level, false);
 		}
 	}
 

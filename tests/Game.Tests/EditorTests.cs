@@ -130,6 +130,9 @@ public class EditorTests : GameTest
         Assert.Equal((8, TipoToken.Rock, TipoToken.NoToken), (Info.Level, Kind(2, 2), Kind(3, 3)));
         Run("key LeftArrow");
         Assert.Equal((7, TipoToken.Metal), (Info.Level, Kind(5, 5)));
+        // No level 6: level 7 is loaded again.
+        Assert.DoesNotContain("Exception", Run("key LeftArrow", "wait 1"));
+        Assert.Equal((7, TipoToken.Metal), (Info.Level, Kind(5, 5)));
     }
 
     [Fact]
