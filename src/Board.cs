@@ -1367,7 +1367,7 @@ public class Board : MonoBehaviour
                 // Hint patterns per direction: a run of two beyond the neighbour, or two in a line
                 // across the cell the token would move into. The first pattern found wins and the
                 // rest are not checked.
-                if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha)) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 3, token.Anexasdoem.Linha) }))
+                if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha)) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 2, token.AnexadoEm.Linha), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 3, token.AnexadoEm.Linha) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1376,7 +1376,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 2) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha + 2) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1385,7 +1385,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 1) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha + 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1394,7 +1394,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 2) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha - 2) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1404,7 +1404,7 @@ public class Board : MonoBehaviour
                     return true;
                 }
 
-                if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha)) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 2, token.Anexasdoem.Linha), BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 3, token.Anexasdoem.Linha) }))
+                if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha)) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 2, token.AnexadoEm.Linha), BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 3, token.AnexadoEm.Linha) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1413,7 +1413,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 2) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha + 2) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1422,7 +1422,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 2) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha - 2) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1431,7 +1431,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 1) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha + 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1441,7 +1441,7 @@ public class Board : MonoBehaviour
                     return true;
                 }
 
-                if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha - 1) }))
+                if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha - 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha - 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 2, token.AnexadoEm.Linha - 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1450,7 +1450,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 1) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha - 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha - 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha - 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1459,7 +1459,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 2, token.Anexasdoem.Linha - 1) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha - 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha - 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 2, token.AnexadoEm.Linha - 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1469,7 +1469,7 @@ public class Board : MonoBehaviour
                     return true;
                 }
 
-                if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha + 1) }))
+                if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 2, token.AnexadoEm.Linha + 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1478,7 +1478,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 1) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna + 1, token.AnexadoEm.Linha + 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1487,7 +1487,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 2, token.Anexasdoem.Linha + 1) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 1, token.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(token.AnexadoEm.Coluna - 2, token.AnexadoEm.Linha + 1) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1496,7 +1496,7 @@ public class Board : MonoBehaviour
 
                     return true;
                 }
-                else if (BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1) != null && BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 2), BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 3) }))
+                else if (BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1) != null && BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 1).PodeFocar(true) && token.CombinaCom(new Token[] { BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 2), BoardTokenInColunaLinha(token.AnexadoEm.Coluna, token.AnexadoEm.Linha + 3) }))
                 {
                     if (OnlyCheck == false)
                     {
@@ -1602,7 +1602,7 @@ public class Board : MonoBehaviour
 
         foreach(Token token in ImpList)
         {
-            if (token.Anexasdoem.IsInvisibleOrLocked() == false)
+            if (token.AnexadoEm.IsInvisibleOrLocked() == false)
             {
                 ImpListNotBlocked.Add(token);
             }

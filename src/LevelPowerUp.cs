@@ -468,17 +468,17 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                     yield return new WaitForSeconds(0.3f);
                     // NaoPodeChecarQuebraAgora is reset to 0 before QuebraSeTiverAlgo is called;
                     // the break runs only when CheckPreso returns false.
-                    Kill.Anexasdoem.NaoPodeChecarQuebraAgora = 0;
-                    if (!Kill.Anexasdoem.Token.CheckPreso())
+                    Kill.AnexadoEm.NaoPodeChecarQuebraAgora = 0;
+                    if (!Kill.AnexadoEm.Token.CheckPreso())
                     {
-                        Kill.Anexasdoem.QuebraSeTiverAlgo();
+                        Kill.AnexadoEm.QuebraSeTiverAlgo();
                     }
 
                     MasterAudio.PlaySound("sfx_hammer");
                     ItemSpriteRect.DOLocalRotate(Vector3.zero, 0.2f).SetDelay(0.1f).SetEase(Ease.OutSine);
 
                     yield return new WaitForSeconds(0.5f);
-                    Repete = Kill.Anexasdoem != null
+                    Repete = Kill.AnexadoEm != null
                              && ((OldPresoPattern != TabObstacle.None
                                   && OldPresoPattern != TabObstacle.Chain
                                   && Kill.PresoPattern != TabObstacle.None)

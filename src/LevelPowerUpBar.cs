@@ -113,14 +113,14 @@ public class LevelPowerUpBar : MonoBehaviour
                                     if (ActivePowerUp.PowerUpSave.Level >= 2)
                                     {
                                         // Lb->La
-                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1, TokenEmFoco.Anexasdoem.Linha);
+                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna - 1, TokenEmFoco.AnexadoEm.Linha);
                                         if (T != null && T.Info.TipoToken == TipoToken.Token && T.PresoPattern == TabObstacle.None)
                                         {
                                             TokensAfetados.Add(T);
                                         }
 
                                         // Lb->Ld
-                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1, TokenEmFoco.Anexasdoem.Linha);
+                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna + 1, TokenEmFoco.AnexadoEm.Linha);
                                         if (T != null && T.Info.TipoToken == TipoToken.Token && T.PresoPattern == TabObstacle.None)
                                         {
                                             TokensAfetados.Add(T);
@@ -130,7 +130,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                     if (ActivePowerUp.PowerUpSave.Level >= 3)
                                     {
                                         // Lb->Lc
-                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha - 1);
+                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha - 1);
                                         if (T != null && T.Info.TipoToken == TipoToken.Token && T.PresoPattern == TabObstacle.None)
                                         {
                                             // The neighbour at Linha - 1 goes to the front and
@@ -140,7 +140,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                         }
 
                                         // Lb->Le
-                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha + 1);
+                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha + 1);
                                         if (T != null && T.Info.TipoToken == TipoToken.Token && T.PresoPattern == TabObstacle.None)
                                         {
                                             TokensAfetados.Add(T);
@@ -164,7 +164,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                     if (ActivePowerUp.PowerUpSave.Level >= 2)
                                     {
                                         // Lb->La
-                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1, TokenEmFoco.Anexasdoem.Linha);
+                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna - 1, TokenEmFoco.AnexadoEm.Linha);
                                         if (T != null)
                                         {
                                             // Neighbours are tested against a narrower set than
@@ -179,7 +179,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                         }
 
                                         // Lb->Ld
-                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1, TokenEmFoco.Anexasdoem.Linha);
+                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna + 1, TokenEmFoco.AnexadoEm.Linha);
                                         if (T != null)
                                         {
                                             if (T.Info.TipoToken == TipoToken.Rock ||
@@ -194,7 +194,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                     if (ActivePowerUp.PowerUpSave.Level >= 3)
                                     {
                                         // Lb->Lc
-                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha - 1);
+                                        Token T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha - 1);
                                         if (T != null)
                                         {
                                             if (T.Info.TipoToken == TipoToken.Rock ||
@@ -206,7 +206,7 @@ public class LevelPowerUpBar : MonoBehaviour
                                         }
 
                                         // Lb->Le
-                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha + 1);
+                                        T = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha + 1);
                                         if (T != null)
                                         {
                                             if (T.Info.TipoToken == TipoToken.Rock ||

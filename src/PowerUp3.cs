@@ -29,11 +29,11 @@ public class PowerUp3 : MonoBehaviour
         Token Token = other.GetComponent<Token>();
 
          // Tokens not attached to a tab are ignored.
-         if (Token == null || Token.Anexasdoem == null) return;
+         if (Token == null || Token.AnexadoEm == null) return;
 
-        if (!Token.Morrendo && Token.Info.TipoToken != TipoToken.LevelItem && Token.Anexasdoem != UltimoMatou && !Token.Blocked && Token.PodeSerMorto())
+        if (!Token.Morrendo && Token.Info.TipoToken != TipoToken.LevelItem && Token.AnexadoEm != UltimoMatou && !Token.Blocked && Token.PodeSerMorto())
         {
-            UltimoMatou = Token.Anexasdoem;
+            UltimoMatou = Token.AnexadoEm;
 
             // Plain unlocked tokens fade and are removed directly; others go through the tab break
             // or the normal kill path.
@@ -46,7 +46,7 @@ public class PowerUp3 : MonoBehaviour
             } else
             {
                 // Kills the token only if the tab did not break something on it instead.
-                if (!Token.Anexasdoem.QuebraSeTiverAlgo(0))
+                if (!Token.AnexadoEm.QuebraSeTiverAlgo(0))
                 {
                     Token.Mata(1f, true, true);
                 }

@@ -42,15 +42,15 @@ public class Token : MonoBehaviour
     private float BlockedMatchTickCount = 0;
     private float DesanexadoTickCount = 0f;
     /// <summary>
-    /// The token and its tab point at each other; assign through Anexasdoem so both sides stay in
+    /// The token and its tab point at each other; assign through AnexadoEm so both sides stay in
     /// step.
     /// </summary>
-    [SerializeField] private BoardTab _anexasdoem;
-    public BoardTab Anexasdoem
+    [SerializeField] private BoardTab _anexadoEm;
+    public BoardTab AnexadoEm
     {
         get
         {
-            return _anexasdoem;
+            return _anexadoEm;
         }
         // The setter keeps the link two-way: it detaches the old tab only if that tab still points
         // here, then claims the new tab, so a tab never points at a token that moved away.
@@ -58,16 +58,16 @@ public class Token : MonoBehaviour
         {
             // The previous tab is kept so OnDespawned can still spawn a follow-up token where this
             // one stood after Despawn has cleared the link.
-            _lastanexasdoem = _anexasdoem;
-            if (_anexasdoem != null && _anexasdoem != value)
+            _lastAnexadoEm = _anexadoEm;
+            if (_anexadoEm != null && _anexadoEm != value)
             {
-                _anexasdoem.Token = null;
+                _anexadoEm.Token = null;
             }
-            _anexasdoem = value;
-            if (_anexasdoem != null)
+            _anexadoEm = value;
+            if (_anexadoEm != null)
             {
-                _anexasdoem.Token = this;
-                _anexasdoem.OldColor = Color.black;
+                _anexadoEm.Token = this;
+                _anexadoEm.OldColor = Color.black;
                 // Five frames of settle time block focusing and matching while the token slides to
                 // its new tab.
                 EmMovimento = 5;
@@ -75,7 +75,7 @@ public class Token : MonoBehaviour
             }
         }
     }
-    [SerializeField] private BoardTab _lastanexasdoem;
+    [SerializeField] private BoardTab _lastAnexadoEm;
 
     [Header("RuntimeConfig")]
     [SerializeField] private List<Token> CombinandoCom;
@@ -108,16 +108,16 @@ public class Token : MonoBehaviour
             if (_presoPattern == TabObstacle.BigRock)
             {
                 Rock.gameObject.SetActive(true);
-                if (Anexasdoem.TopLeft) Anexasdoem.TopLeft.SpawnToken(false, TipoToken.Bigrock_01);
-                if (Anexasdoem.Top) Anexasdoem.Top.SpawnToken(false, TipoToken.Bigrock_02);
-                if (Anexasdoem.TopRight) Anexasdoem.TopRight.SpawnToken(false, TipoToken.Bigrock_03);
+                if (AnexadoEm.TopLeft) AnexadoEm.TopLeft.SpawnToken(false, TipoToken.Bigrock_01);
+                if (AnexadoEm.Top) AnexadoEm.Top.SpawnToken(false, TipoToken.Bigrock_02);
+                if (AnexadoEm.TopRight) AnexadoEm.TopRight.SpawnToken(false, TipoToken.Bigrock_03);
 
-                if (Anexasdoem.Left) Anexasdoem.Left.SpawnToken(false, TipoToken.Bigrock_04);
-                if (Anexasdoem.Right) Anexasdoem.Right.SpawnToken(false, TipoToken.Bigrock_05);
+                if (AnexadoEm.Left) AnexadoEm.Left.SpawnToken(false, TipoToken.Bigrock_04);
+                if (AnexadoEm.Right) AnexadoEm.Right.SpawnToken(false, TipoToken.Bigrock_05);
 
-                if (Anexasdoem.DownLeft) Anexasdoem.DownLeft.SpawnToken(false, TipoToken.Bigrock_06);
-                if (Anexasdoem.Down) Anexasdoem.Down.SpawnToken(false, TipoToken.Bigrock_07);
-                if (Anexasdoem.DownRight) Anexasdoem.DownRight.SpawnToken(false, TipoToken.Bigrock_08);
+                if (AnexadoEm.DownLeft) AnexadoEm.DownLeft.SpawnToken(false, TipoToken.Bigrock_06);
+                if (AnexadoEm.Down) AnexadoEm.Down.SpawnToken(false, TipoToken.Bigrock_07);
+                if (AnexadoEm.DownRight) AnexadoEm.DownRight.SpawnToken(false, TipoToken.Bigrock_08);
             }
             else
             {
@@ -185,15 +185,15 @@ public class Token : MonoBehaviour
         // do no area work here.
         if (Info.TipoToken == TipoToken.PowerUp03A)
         {
-            PowerUp3.Spawn(RockectDirection.Up, Anexasdoem);
-            PowerUp3.Spawn(RockectDirection.Down, Anexasdoem);
+            PowerUp3.Spawn(RockectDirection.Up, AnexadoEm);
+            PowerUp3.Spawn(RockectDirection.Down, AnexadoEm);
             Morrendo = true;
             MasterAudio.PlaySound("sfx_rocket");
         }
         else if (Info.TipoToken == TipoToken.PowerUp03B)
         {
-            PowerUp3.Spawn(RockectDirection.Left, Anexasdoem);
-            PowerUp3.Spawn(RockectDirection.Right, Anexasdoem);
+            PowerUp3.Spawn(RockectDirection.Left, AnexadoEm);
+            PowerUp3.Spawn(RockectDirection.Right, AnexadoEm);
             Morrendo = true;
             MasterAudio.PlaySound("sfx_rocket");
         }
@@ -205,38 +205,38 @@ public class Token : MonoBehaviour
                 // PowerUp01 hits the four diagonal neighbours; on Easy it also hits the four cells
                 // two steps out on each diagonal, eight in all.
                 case TipoToken.PowerUp01:
-                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha - 1));
-                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha - 1));
-                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha + 1));
-                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha + 1));
+                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 1, AnexadoEm.Linha - 1));
+                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 1, AnexadoEm.Linha - 1));
+                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 1, AnexadoEm.Linha + 1));
+                    tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 1, AnexadoEm.Linha + 1));
 
                     if (Main.main.Player.SaveData.Difficulty == Difficulty.Casual)
                     {
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 2, Anexasdoem.Linha - 2));
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 2, Anexasdoem.Linha - 2));
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 2, Anexasdoem.Linha + 2));
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 2, Anexasdoem.Linha + 2));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 2, AnexadoEm.Linha - 2));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 2, AnexadoEm.Linha - 2));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 2, AnexadoEm.Linha + 2));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 2, AnexadoEm.Linha + 2));
                     }
                     break;
                 // PowerUp02 reaches three cells in each of the four straight directions, up to
                 // twelve cells; BoardTabinColunaLinha may return nothing for cells off the board,
                 // which the loop below skips.
                 case TipoToken.PowerUp02:
-                    for (int colunaTab = Anexasdoem.Coluna + 1; colunaTab <= Anexasdoem.Coluna + 3; colunaTab++)
+                    for (int colunaTab = AnexadoEm.Coluna + 1; colunaTab <= AnexadoEm.Coluna + 3; colunaTab++)
                     {
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(colunaTab, Anexasdoem.Linha));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(colunaTab, AnexadoEm.Linha));
                     }
-                    for (int colunaTab = Anexasdoem.Coluna - 1; colunaTab >= Anexasdoem.Coluna - 3; colunaTab--)
+                    for (int colunaTab = AnexadoEm.Coluna - 1; colunaTab >= AnexadoEm.Coluna - 3; colunaTab--)
                     {
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(colunaTab, Anexasdoem.Linha));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(colunaTab, AnexadoEm.Linha));
                     }
-                    for (int linhaTab = Anexasdoem.Linha + 1; linhaTab <= Anexasdoem.Linha + 3; linhaTab++)
+                    for (int linhaTab = AnexadoEm.Linha + 1; linhaTab <= AnexadoEm.Linha + 3; linhaTab++)
                     {
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, linhaTab));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, linhaTab));
                     }
-                    for (int linhaTab = Anexasdoem.Linha - 1; linhaTab >= Anexasdoem.Linha - 3; linhaTab--)
+                    for (int linhaTab = AnexadoEm.Linha - 1; linhaTab >= AnexadoEm.Linha - 3; linhaTab--)
                     {
-                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, linhaTab));
+                        tabsEmVolta.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, linhaTab));
                     }
                     break;
             }
@@ -274,22 +274,22 @@ public class Token : MonoBehaviour
                         // Each direction keeps its own delay, so the blast spreads outward in
                         // steps; cells to the right are 0.02 s apart and the other directions 0.01
                         // s.
-                        if (Anexasdoem.Coluna < tabDentro.Coluna)
+                        if (AnexadoEm.Coluna < tabDentro.Coluna)
                         {
                             DelayToUse = Direita;
                             Direita += 0.02f;
                         }
-                        else if (Anexasdoem.Coluna > tabDentro.Coluna)
+                        else if (AnexadoEm.Coluna > tabDentro.Coluna)
                         {
                             DelayToUse = Esquerda;
                             Esquerda += 0.01f;
                         }
-                        else if (Anexasdoem.Linha > tabDentro.Linha)
+                        else if (AnexadoEm.Linha > tabDentro.Linha)
                         {
                             DelayToUse = Cima;
                             Cima += 0.01f;
                         }
-                        else if (Anexasdoem.Linha < tabDentro.Linha)
+                        else if (AnexadoEm.Linha < tabDentro.Linha)
                         {
                             DelayToUse = Baixo;
                             Baixo += 0.01f;
@@ -379,7 +379,7 @@ public class Token : MonoBehaviour
     public System.Collections.IEnumerator KillToken(float _Delay, float Speed = 1)
     {
         yield return new WaitForSeconds(_Delay);
-        if (!Anexasdoem.QuebraSeTiverAlgo(0) && Mata(1f, true))
+        if (!AnexadoEm.QuebraSeTiverAlgo(0) && Mata(1f, true))
         {
             transform.DOScale(new Vector3(0f, 0f, 1f), 0.5f * Speed);
         }
@@ -441,15 +441,15 @@ public class Token : MonoBehaviour
     }
 
     /// <summary>
-    /// The replacement spawned here uses the last tab, since Despawn has already set Anexasdoem to
+    /// The replacement spawned here uses the last tab, since Despawn has already set AnexadoEm to
     /// null before the pool despawns the token.
     /// </summary>
     public void OnDespawned()
     {
-        BoardTab TabToUse = _lastanexasdoem;
+        BoardTab TabToUse = _lastAnexadoEm;
         if (!TabToUse)
         {
-            TabToUse = Anexasdoem;
+            TabToUse = AnexadoEm;
         }
         if (SpawnAoMorrer == "PowerUp01")
         {
@@ -482,15 +482,15 @@ public class Token : MonoBehaviour
 
         // The tab is released only if it still points at this token; otherwise only this side of
         // the link is cleared, so the tab keeps its new token.
-        if (Anexasdoem)
+        if (AnexadoEm)
         {
-            if (Anexasdoem.Token == this)
+            if (AnexadoEm.Token == this)
             {
-                Anexasdoem = null;
+                AnexadoEm = null;
             }
             else
             {
-                _anexasdoem = null;
+                _anexadoEm = null;
             }
         }
         CombinandoCom.Clear();
@@ -639,7 +639,7 @@ public class Token : MonoBehaviour
                 {
                     if (NewToken && NewToken.Info.TipoToken == TipoToken.Token)
                     {
-                        if (NewToken.PresoPattern != TabObstacle.None || NewToken.Anexasdoem.GoldTile > 0)
+                        if (NewToken.PresoPattern != TabObstacle.None || NewToken.AnexadoEm.GoldTile > 0)
                         {
                             Tokens2.Add(NewToken);
                         }
@@ -736,16 +736,16 @@ public class Token : MonoBehaviour
         Board.board.ParadoTickCount = 0;
         FazendoSwapCom = trocaCom;
         trocaCom.FazendoSwapCom = this;
-        BoardTab tab1 = trocaCom.Anexasdoem;
-        BoardTab tab2 = Anexasdoem;
+        BoardTab tab1 = trocaCom.AnexadoEm;
+        BoardTab tab2 = AnexadoEm;
 
         // Both links are cleared first so the setter on one token cannot clear the tab the other
         // has just claimed.
-        trocaCom.Anexasdoem = null;
-        Anexasdoem = null;
+        trocaCom.AnexadoEm = null;
+        AnexadoEm = null;
 
-        Anexasdoem = tab1;
-        trocaCom.Anexasdoem = tab2;
+        AnexadoEm = tab1;
+        trocaCom.AnexadoEm = tab2;
         if (!Voltando)
         {
             // Only this token's tween ends the swap, so AcabouSwap runs once per swap.
@@ -864,25 +864,25 @@ public class Token : MonoBehaviour
     {
 
         if (tokenSelecionado == null ||
-        tokenSelecionado.Anexasdoem == null)
+        tokenSelecionado.AnexadoEm == null)
         {
             return false;
         }
 
-        if (tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha - 1)
+        if (tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha - 1)
         {
             return true;
         }
 
-        if (tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna - 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha)
+        if (tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna - 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha)
         {
             return true;
         }
-        if (tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha + 1)
+        if (tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha + 1)
         {
             return true;
         }
-        if (tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna + 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha)
+        if (tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna + 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha)
         {
             return true;
         }
@@ -905,7 +905,7 @@ public class Token : MonoBehaviour
     {
         bool Toret = EmMovimento == 0 &&
                  !Morrendo &&
-                Anexasdoem != null &&
+                AnexadoEm != null &&
                  !Blocked &&
                  !Aparecendo &&
                  !AnimandoTween;
@@ -930,7 +930,7 @@ public class Token : MonoBehaviour
     public void FixedUpdate()
     {
         Combinando = false;
-        if (Anexasdoem == null)
+        if (AnexadoEm == null)
         {
             DesanexadoTickCount += Time.deltaTime;
             if (DesanexadoTickCount > 3f)
@@ -952,7 +952,7 @@ public class Token : MonoBehaviour
             GetComponent<Collider>().enabled = false;
             // In the editor, a token whose tab now holds a different token has been replaced and
             // is returned to the pool.
-            if (Anexasdoem != null && Anexasdoem.Token != this)
+            if (AnexadoEm != null && AnexadoEm.Token != this)
             {
 
                 if (PoolManager.Pools["BoardItems"].IsSpawned(transform))
@@ -1031,7 +1031,7 @@ public class Token : MonoBehaviour
                 NotValid.gameObject.SetActive(Board.board.TokenMouseOver == this && !LevelPowerUpBar.instance.TokensAfetados.Contains(this));
             }
         }
-        _TokenSelecionadoEffect.Active = Anexasdoem != null && (Board.board.TokenTouch1 == this || Board.board.TokenTouch2 == this);
+        _TokenSelecionadoEffect.Active = AnexadoEm != null && (Board.board.TokenTouch1 == this || Board.board.TokenTouch2 == this);
         _transform.localEulerAngles = -new Vector3(Board.board.cachedTrasnform.localEulerAngles.x, Board.board.cachedTrasnform.localEulerAngles.y, Board.board.cachedTrasnform.localEulerAngles.z + Rotation);
         VerificaCoisasChegaramNoFinalDaTela();
     }
@@ -1075,7 +1075,7 @@ public class Token : MonoBehaviour
                 KeyFound.GetComponent<SpriteRenderer>().DOFade(0, 0.5f);
                 Destino.LockMask.DOFade(0, 0.5f).SetDelay(0.5f).OnComplete(() =>
                 {
-                    Destino.Anexasdoem.UnlockLock();
+                    Destino.AnexadoEm.UnlockLock();
                 });
             });
             // The token goes back to the pool now; the flying key is a separate pooled object.
@@ -1162,16 +1162,16 @@ public class Token : MonoBehaviour
     /// </summary>
     private bool ChegouNoFinalDaTela()
     {
-        if (!(Anexasdoem))
+        if (!(AnexadoEm))
         {
             return false;
         }
         bool Return = true;
-        for (int i = Anexasdoem.Linha + 1; i <= Board.board.Info.TotalLinhas - 1; i++)
+        for (int i = AnexadoEm.Linha + 1; i <= Board.board.Info.TotalLinhas - 1; i++)
         {
-            if (!Board.board.Tabs[Anexasdoem.Coluna, i].IsInvisibleOrLocked())
+            if (!Board.board.Tabs[AnexadoEm.Coluna, i].IsInvisibleOrLocked())
             {
-                if (!(Board.board.Tabs[Anexasdoem.Coluna, i].Token) || Board.board.Tabs[Anexasdoem.Coluna, i].Token.Info.TipoToken < TipoToken.Lock1 || Board.board.Tabs[Anexasdoem.Coluna, i].Token.Info.TipoToken > TipoToken.Lock4)
+                if (!(Board.board.Tabs[AnexadoEm.Coluna, i].Token) || Board.board.Tabs[AnexadoEm.Coluna, i].Token.Info.TipoToken < TipoToken.Lock1 || Board.board.Tabs[AnexadoEm.Coluna, i].Token.Info.TipoToken > TipoToken.Lock4)
                 {
                     Return = false;
                 }
@@ -1184,11 +1184,11 @@ public class Token : MonoBehaviour
         // Reset every frame so QuebraAnexadoLaterais can break neighbours once per frame and no
         // more.
         JaChecouLaterais = false;
-        if (Anexasdoem != null)
+        if (AnexadoEm != null)
         {
             // Alpha is multiplied by the tab's own alpha, so hiding a tab also hides the token,
             // its obstacle and its item.
-            tokenSprite.color = new Color(tokenSprite.color.r, tokenSprite.color.g, tokenSprite.color.b, Anexasdoem.TabSprite.color.a * Alpha);
+            tokenSprite.color = new Color(tokenSprite.color.r, tokenSprite.color.g, tokenSprite.color.b, AnexadoEm.TabSprite.color.a * Alpha);
             Obstacle.color = tokenSprite.color;
             ItemSprite.color = tokenSprite.color;
             if (!Morrendo && !Blocked && !Aparecendo && !AnimandoTween && cashedTransform.parent)
@@ -1252,7 +1252,7 @@ public class Token : MonoBehaviour
                 }).SetLoops(2, LoopType.Yoyo).SetEase(Ease.Linear);
             }
         }
-        // Assignments to Anexasdoem set EmMovimento to 5 and OnSpawned sets it to 2; this
+        // Assignments to AnexadoEm set EmMovimento to 5 and OnSpawned sets it to 2; this
         // decrement turns those values into a short settle delay in frames.
         if (EmMovimento > 0)
         {
@@ -1283,21 +1283,21 @@ public class Token : MonoBehaviour
         // Position follows the tab every frame only while the token is not blocked, shuffling,
         // swapping or tweening; those states move the transform themselves and would otherwise
         // fight this code.
-        if (_anexasdoem != null && !Blocked && FazendoShuffleCom == null && !AnimandoTween && FazendoSwapCom == null)
+        if (_anexadoEm != null && !Blocked && FazendoShuffleCom == null && !AnimandoTween && FazendoSwapCom == null)
         {
-            if (_transform.position.y != Anexasdoem.CachedTransform.position.y || _transform.position.x != Anexasdoem.CachedTransform.position.x)
+            if (_transform.position.y != AnexadoEm.CachedTransform.position.y || _transform.position.x != AnexadoEm.CachedTransform.position.x)
             {
-                if (_transform.position.y != Anexasdoem.CachedTransform.position.y)
+                if (_transform.position.y != AnexadoEm.CachedTransform.position.y)
                 {
-                    if (_transform.position.y > Anexasdoem.CachedTransform.position.y)
+                    if (_transform.position.y > AnexadoEm.CachedTransform.position.y)
                     {
                         _transform.Translate(0f, -(Time.deltaTime * Board.board.Configuration.QuedaSpeed), 0);
                         Board.board.ParadoTickCount = 0;
                         // Snap once the fall overshoots the tab so a large frame step never leaves
                         // the token below its slot.
-                        if (_transform.position.y < Anexasdoem.CachedTransform.position.y)
+                        if (_transform.position.y < AnexadoEm.CachedTransform.position.y)
                         {
-                            _transform.position = new Vector3(_transform.position.x, Anexasdoem.CachedTransform.position.y, _transform.position.z);
+                            _transform.position = new Vector3(_transform.position.x, AnexadoEm.CachedTransform.position.y, _transform.position.z);
                             // The bounce is armed only for a real fall set up by Derruba; a token
                             // that merely lands after a swap or shuffle does not bounce.
                             if (Caindo)
@@ -1317,9 +1317,9 @@ public class Token : MonoBehaviour
                         // reports movement.
                         _transform.Translate(0f, (Time.deltaTime * 300), 0);
                         Board.board.ParadoTickCount = 0;
-                        if (_transform.position.y > Anexasdoem.CachedTransform.position.y + 30)
+                        if (_transform.position.y > AnexadoEm.CachedTransform.position.y + 30)
                         {
-                            _transform.position = new Vector3(_transform.position.x, Anexasdoem.CachedTransform.position.y + 30, _transform.position.z);
+                            _transform.position = new Vector3(_transform.position.x, AnexadoEm.CachedTransform.position.y + 30, _transform.position.z);
                         }
                     }
                     if (!Blocked && !Combinando)
@@ -1332,24 +1332,24 @@ public class Token : MonoBehaviour
                     // Move Vertical
                 }
             }
-            if (_transform.position.x != Anexasdoem.CachedTransform.position.x)
+            if (_transform.position.x != AnexadoEm.CachedTransform.position.x)
             {
-                if (_transform.position.x < Anexasdoem.CachedTransform.position.x)
+                if (_transform.position.x < AnexadoEm.CachedTransform.position.x)
                 {
                     _transform.Translate((Time.deltaTime * Board.board.Configuration.QuedaSpeed), 0, 0);
                     Board.board.ParadoTickCount = 0;
-                    if (_transform.position.x > Anexasdoem.CachedTransform.position.x)
+                    if (_transform.position.x > AnexadoEm.CachedTransform.position.x)
                     {
-                        _transform.position = new Vector3(Anexasdoem.CachedTransform.position.x, _transform.position.y, _transform.position.z);
+                        _transform.position = new Vector3(AnexadoEm.CachedTransform.position.x, _transform.position.y, _transform.position.z);
                     }
                 }
                 else
                 {
                     _transform.Translate(-(Time.deltaTime * Board.board.Configuration.QuedaSpeed), 0, 0);
                     Board.board.ParadoTickCount = 0;
-                    if (_transform.position.x < Anexasdoem.CachedTransform.position.x)
+                    if (_transform.position.x < AnexadoEm.CachedTransform.position.x)
                     {
-                        _transform.position = new Vector3(Anexasdoem.CachedTransform.position.x, _transform.position.y, _transform.position.z);
+                        _transform.position = new Vector3(AnexadoEm.CachedTransform.position.x, _transform.position.y, _transform.position.z);
                     }
                 }
                 EmMovimento = 1;
@@ -1372,17 +1372,17 @@ public class Token : MonoBehaviour
         SetBlocked("BeforeDespawn");
 
         Board.board.HintTickCount = 0;
-        if (Info.TipoToken == TipoToken.Token && Anexasdoem)
+        if (Info.TipoToken == TipoToken.Token && AnexadoEm)
         {
-            if (Anexasdoem.GoldTile > 0)
+            if (AnexadoEm.GoldTile > 0)
             {
-                Anexasdoem.KillSpecialTokenIfPossible(this);
+                AnexadoEm.KillSpecialTokenIfPossible(this);
             }
             CheckObjectiveParticle();
             JaQuebrouCoisasEmbaixo = true;
         }
         // Neighbours are not broken a second time if QuebraAnexadoLaterais already ran this frame.
-        if (Info.TipoToken == TipoToken.Token && QuebraLaterais && !JaChecouLaterais && Anexasdoem)
+        if (Info.TipoToken == TipoToken.Token && QuebraLaterais && !JaChecouLaterais && AnexadoEm)
         {
             QuebraAnexadoLaterais();
         }
@@ -1416,9 +1416,9 @@ public class Token : MonoBehaviour
         }
         if (PoolManager.Pools["BoardItems"].IsSpawned(transform))
         {
-            // The tab is released before the despawn, since OnDespawned reads _lastanexasdoem to
+            // The tab is released before the despawn, since OnDespawned reads _lastAnexadoEm to
             // find where to spawn a follow-up.
-            Anexasdoem = null;
+            AnexadoEm = null;
             PoolManager.Pools["BoardItems"].Despawn(transform);
         }
     }
@@ -1429,26 +1429,26 @@ public class Token : MonoBehaviour
     public void RemoveBigRock()
     {
         PresoPattern = TabObstacle.None;
-        if (Anexasdoem)
+        if (AnexadoEm)
         {
-            if (Anexasdoem && Anexasdoem.TopLeft && Anexasdoem.TopLeft.Token)
-                Anexasdoem.TopLeft.Token.Despawn();
-            if (Anexasdoem && Anexasdoem.Top && Anexasdoem.Top.Token)
-                Anexasdoem.Top.Token.Despawn();
-            if (Anexasdoem && Anexasdoem.TopRight && Anexasdoem.TopRight.Token)
-                Anexasdoem.TopRight.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.TopLeft && AnexadoEm.TopLeft.Token)
+                AnexadoEm.TopLeft.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.Top && AnexadoEm.Top.Token)
+                AnexadoEm.Top.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.TopRight && AnexadoEm.TopRight.Token)
+                AnexadoEm.TopRight.Token.Despawn();
 
-            if (Anexasdoem && Anexasdoem.Left && Anexasdoem.Left.Token)
-                Anexasdoem.Left.Token.Despawn();
-            if (Anexasdoem && Anexasdoem.Right && Anexasdoem.Right.Token)
-                Anexasdoem.Right.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.Left && AnexadoEm.Left.Token)
+                AnexadoEm.Left.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.Right && AnexadoEm.Right.Token)
+                AnexadoEm.Right.Token.Despawn();
 
-            if (Anexasdoem && Anexasdoem.DownLeft && Anexasdoem.DownLeft.Token)
-                Anexasdoem.DownLeft.Token.Despawn();
-            if (Anexasdoem && Anexasdoem.Down && Anexasdoem.Down.Token)
-                Anexasdoem.Down.Token.Despawn();
-            if (Anexasdoem && Anexasdoem.DownRight && Anexasdoem.DownRight.Token)
-                Anexasdoem.DownRight.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.DownLeft && AnexadoEm.DownLeft.Token)
+                AnexadoEm.DownLeft.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.Down && AnexadoEm.Down.Token)
+                AnexadoEm.Down.Token.Despawn();
+            if (AnexadoEm && AnexadoEm.DownRight && AnexadoEm.DownRight.Token)
+                AnexadoEm.DownRight.Token.Despawn();
         }
     }
 
@@ -1497,9 +1497,9 @@ public class Token : MonoBehaviour
                 break;
         }
         gameObject.transform.localScale = Vector3.one;
-        Anexasdoem = _startat;
+        AnexadoEm = _startat;
         // Sitting 10 units closer in z keeps the token in front of its tab.
-        transform.position = new Vector3(Anexasdoem.transform.position.x, Anexasdoem.transform.position.y, Anexasdoem.transform.position.z - 10);
+        transform.position = new Vector3(AnexadoEm.transform.position.x, AnexadoEm.transform.position.y, AnexadoEm.transform.position.z - 10);
         TrocaTipo(Info.TokenSprite);
         Alpha = 0;
         gameObject.transform.parent = Board.board.transform;
@@ -1570,8 +1570,8 @@ public class Token : MonoBehaviour
     public void Desanexa()
     {
         LevelItemParticle.Stop();
-        Anexasdoem.Token = null;
-        Anexasdoem = null;
+        AnexadoEm.Token = null;
+        AnexadoEm = null;
     }
     /// <summary>
     /// Joins this token's run with the runs of its partners. TokenCasa ends as the one that stopped
@@ -1646,7 +1646,7 @@ public class Token : MonoBehaviour
                     for (int k = 0; k < TokensAMatar.Count; k++)
                     {
                         Token TokTest2 = TokensAMatar[k];
-                        if (TokTest2.Anexasdoem.Linha != TokTest1.Anexasdoem.Linha && TokTest2.Anexasdoem.Coluna != TokTest1.Anexasdoem.Coluna)
+                        if (TokTest2.AnexadoEm.Linha != TokTest1.AnexadoEm.Linha && TokTest2.AnexadoEm.Coluna != TokTest1.AnexadoEm.Coluna)
                         {
                             DiferentesLinhas = true;
                             break;
@@ -1665,7 +1665,7 @@ public class Token : MonoBehaviour
                 {
                     // The shape is read from the first two tokens; differing rows mean a vertical
                     // line, which makes PowerUp03A.
-                    TokenToUse.SpawnAoMorrer = TokensAMatar[0].Anexasdoem.Linha != TokensAMatar[1].Anexasdoem.Linha ? "PowerUp03A" : "PowerUp03B";
+                    TokenToUse.SpawnAoMorrer = TokensAMatar[0].AnexadoEm.Linha != TokensAMatar[1].AnexadoEm.Linha ? "PowerUp03A" : "PowerUp03B";
                 }
                 else
                 {
@@ -1677,14 +1677,14 @@ public class Token : MonoBehaviour
                 MasterAudio.PlaySound("sfx_generate_powerup");
                 // The score is 30 plus 30 for each token past three; for five tokens 30 + 60 = 90,
                 // times the current bonus multiplier.
-                ScoreEffect.Spawn(30 + (30 * (TokensAMatar.Count - 3)), TokenCasa.Anexasdoem.transform.position, Board.board.Statistics.BonusMultiplier, true);
+                ScoreEffect.Spawn(30 + (30 * (TokensAMatar.Count - 3)), TokenCasa.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier, true);
                 Board.board.Statistics.AddBonusMultiplier();
                 return;
             }
         }
         // The match sound rises in pitch by 2.5% per bonus multiplier step.
         MasterAudio.PlaySound("sfx-token-match", 1f, 1f + (Board.board.Statistics.BonusMultiplier * 0.025f));
-        ScoreEffect.Spawn(30 + (30 * (TokensAMatar.Count - 3)), TokenCasa.Anexasdoem.transform.position, Board.board.Statistics.BonusMultiplier, true);
+        ScoreEffect.Spawn(30 + (30 * (TokensAMatar.Count - 3)), TokenCasa.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier, true);
         Board.board.Statistics.AddBonusMultiplier();
         foreach (Token Tok in TokensAMatar)
         {
@@ -1702,25 +1702,25 @@ public class Token : MonoBehaviour
     public void QuebraAnexadoLaterais()
     {
         JaChecouLaterais = true;
-        if (Anexasdoem == null)
+        if (AnexadoEm == null)
         {
             return;
         }
-        if (Anexasdoem.Left != null)
+        if (AnexadoEm.Left != null)
         {
-            Anexasdoem.Left.QuebraSeTiverAlgo(BlockedID);
+            AnexadoEm.Left.QuebraSeTiverAlgo(BlockedID);
         }
-        if (Anexasdoem.Right != null)
+        if (AnexadoEm.Right != null)
         {
-            Anexasdoem.Right.QuebraSeTiverAlgo(BlockedID);
+            AnexadoEm.Right.QuebraSeTiverAlgo(BlockedID);
         }
-        if (Anexasdoem.Top != null)
+        if (AnexadoEm.Top != null)
         {
-            Anexasdoem.Top.QuebraSeTiverAlgo(BlockedID);
+            AnexadoEm.Top.QuebraSeTiverAlgo(BlockedID);
         }
-        if (Anexasdoem.Down != null)
+        if (AnexadoEm.Down != null)
         {
-            Anexasdoem.Down.QuebraSeTiverAlgo(BlockedID);
+            AnexadoEm.Down.QuebraSeTiverAlgo(BlockedID);
         }
     }
 
@@ -1788,7 +1788,7 @@ public class Token : MonoBehaviour
             Mata(1f, false);
         });
 
-        PoolManager.Pools["BoardItems"].Spawn("TokenMatchEffect", Anexasdoem.transform.position, Quaternion.identity).GetComponent<Renderer>().sortingOrder = 100;
+        PoolManager.Pools["BoardItems"].Spawn("TokenMatchEffect", AnexadoEm.transform.position, Quaternion.identity).GetComponent<Renderer>().sortingOrder = 100;
     }
     /// <summary>
     /// Returns true when an obstacle took the hit instead of the token. Ice takes two hits, ice_01
@@ -1797,7 +1797,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public bool CheckPreso()
     {
-        if (!Anexasdoem)
+        if (!AnexadoEm)
         {
             return false;
         }
@@ -1902,16 +1902,16 @@ public class Token : MonoBehaviour
     }
     public void MovePara(int coluna, int linha)
     {
-        Anexasdoem = Board.board.Tabs[coluna, linha];
+        AnexadoEm = Board.board.Tabs[coluna, linha];
         Board.board.Tabs[coluna, linha].Token = this;
-        transform.position = new Vector3(Anexasdoem.transform.position.x, Anexasdoem.transform.position.y, Anexasdoem.transform.position.z);
+        transform.position = new Vector3(AnexadoEm.transform.position.x, AnexadoEm.transform.position.y, AnexadoEm.transform.position.z);
     }
     /// <summary>
     /// Sets up a real fall; Caindo makes the landing bounce, and the no-moves check resets.
     /// </summary>
     public void Derruba(int Col, int Row)
     {
-        Anexasdoem = Board.board.Tabs[Col, Row];
+        AnexadoEm = Board.board.Tabs[Col, Row];
         Board.board.Tabs[Col, Row].Token = this;
         NeedCheckPrecisaQuicar = 0;
         Board.board.CheckNoMoreMoves = 0;
@@ -1922,7 +1922,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public void FazShuffleCom(Token token2)
     {
-        if (Anexasdoem == null || token2.Anexasdoem == null)
+        if (AnexadoEm == null || token2.AnexadoEm == null)
         {
             return;
         }
@@ -1931,7 +1931,7 @@ public class Token : MonoBehaviour
         FazendoShuffleCom = token2;
         token2.FazendoShuffleCom = this;
         // Coluna / 25 is integer division, so the delay is one second for columns 0 to 24.
-        float Delay = (1 + (Anexasdoem.Coluna / 25));
+        float Delay = (1 + (AnexadoEm.Coluna / 25));
 
         transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 1).SetEase(Ease.InOutSine).SetLoops(2, LoopType.Yoyo).SetDelay(Delay);
         if (token2 != this)
@@ -1975,8 +1975,8 @@ public class Token : MonoBehaviour
     /// </summary>
     public void TrocaPosicaoCom(Token _token)
     {
-        BoardTab Tab1 = Anexasdoem;
-        BoardTab Tab2 = _token.Anexasdoem;
+        BoardTab Tab1 = AnexadoEm;
+        BoardTab Tab2 = _token.AnexadoEm;
         // A token paired with itself stays where it is.
         if (_token == this)
         {
@@ -1987,15 +1987,15 @@ public class Token : MonoBehaviour
 
         if (Tab2.Token == null)
         {
-            Anexasdoem = Tab2;
+            AnexadoEm = Tab2;
         }
         else
         {
             Extermina();
         }
-        if (_token.Anexasdoem == null)
+        if (_token.AnexadoEm == null)
         {
-            _token.Anexasdoem = Tab1;
+            _token.AnexadoEm = Tab1;
         }
         else
         {
@@ -2043,7 +2043,7 @@ public class Token : MonoBehaviour
     }
     public bool NaPosicaoAnexado()
     {
-        return _transform.position.x == Anexasdoem.CachedTransform.position.x && _transform.position.y == Anexasdoem.CachedTransform.position.y;
+        return _transform.position.x == AnexadoEm.CachedTransform.position.x && _transform.position.y == AnexadoEm.CachedTransform.position.y;
     }
     /// <summary>
     /// Counts runs leaving this token in each direction; a run counts only with at least two
@@ -2055,14 +2055,14 @@ public class Token : MonoBehaviour
         CombinandoCom.Clear();
         CombinandoComColuna.Clear();
         CombinandoComLinha.Clear();
-        if (!Anexasdoem)
+        if (!AnexadoEm)
         {
             return;
         }
         BoardTab _tab;
-        for (int i = Anexasdoem.Coluna - 1; i > 0; i--)
+        for (int i = AnexadoEm.Coluna - 1; i > 0; i--)
         {
-            _tab = Board.board.Tabs[i, Anexasdoem.Linha];
+            _tab = Board.board.Tabs[i, AnexadoEm.Linha];
             if (!_tab.TemAlgo() || !_tab.Token.PodeCombinar() || _tab.Token.TokenID != TokenID)
             {
                 break;
@@ -2074,9 +2074,9 @@ public class Token : MonoBehaviour
                 _tab.Token.Aparecendo = false;
             }
         }
-        for (int i = Anexasdoem.Coluna + 1; i < Board.board.Info.TotalColunas - 1; i++)
+        for (int i = AnexadoEm.Coluna + 1; i < Board.board.Info.TotalColunas - 1; i++)
         {
-            _tab = Board.board.Tabs[i, Anexasdoem.Linha];
+            _tab = Board.board.Tabs[i, AnexadoEm.Linha];
             if (!_tab.TemAlgo() || !_tab.Token.PodeCombinar() || _tab.Token.TokenID != TokenID)
             {
                 break;
@@ -2091,9 +2091,9 @@ public class Token : MonoBehaviour
         {
             CombinandoComColuna.Clear();
         }
-        for (int i = Anexasdoem.Linha - 1; i > 0; i--)
+        for (int i = AnexadoEm.Linha - 1; i > 0; i--)
         {
-            _tab = Board.board.Tabs[Anexasdoem.Coluna, i];
+            _tab = Board.board.Tabs[AnexadoEm.Coluna, i];
             if (!_tab.TemAlgo() || !_tab.Token.PodeCombinar() || _tab.Token.TokenID != TokenID)
             {
                 break;
@@ -2104,9 +2104,9 @@ public class Token : MonoBehaviour
                 _tab.Token.Aparecendo = false;
             }
         }
-        for (int i = Anexasdoem.Linha + 1; i < Board.board.Info.TotalLinhas - 1; i++)
+        for (int i = AnexadoEm.Linha + 1; i < Board.board.Info.TotalLinhas - 1; i++)
         {
-            _tab = Board.board.Tabs[Anexasdoem.Coluna, i];
+            _tab = Board.board.Tabs[AnexadoEm.Coluna, i];
             if (!_tab.TemAlgo() || !_tab.Token.PodeCombinar() || _tab.Token.TokenID != TokenID)
             {
                 break;
@@ -2154,14 +2154,14 @@ public class Token : MonoBehaviour
         {
             return false;
         }
-        if (Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna, Anexasdoem.Linha - 1)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna, Anexasdoem.Linha + 1)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna - 1, Anexasdoem.Linha)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna + 1, Anexasdoem.Linha)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna - 1, Anexasdoem.Linha - 1)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna - 1, Anexasdoem.Linha + 1)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna + 1, Anexasdoem.Linha - 1)
-    || Board.board.BoardTokenInColunaLinhaGrowImp(Anexasdoem.Coluna + 1, Anexasdoem.Linha + 1))
+        if (Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna, AnexadoEm.Linha - 1)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna, AnexadoEm.Linha + 1)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna - 1, AnexadoEm.Linha)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna + 1, AnexadoEm.Linha)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna - 1, AnexadoEm.Linha - 1)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna - 1, AnexadoEm.Linha + 1)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna + 1, AnexadoEm.Linha - 1)
+    || Board.board.BoardTokenInColunaLinhaGrowImp(AnexadoEm.Coluna + 1, AnexadoEm.Linha + 1))
         {
             return true;
         }
@@ -2174,7 +2174,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public bool GrowImp()
     {
-        if (Anexasdoem.IsInvisibleOrLocked())
+        if (AnexadoEm.IsInvisibleOrLocked())
         {
             return false;
         }
@@ -2212,9 +2212,9 @@ public class Token : MonoBehaviour
     /// </summary>
     public void KillMetal()
     {
-        if (Anexasdoem.NaoPodeChecarQuebraAgora < 0.6f)
+        if (AnexadoEm.NaoPodeChecarQuebraAgora < 0.6f)
         {
-            Anexasdoem.NaoPodeChecarQuebraAgora = 0.6f;
+            AnexadoEm.NaoPodeChecarQuebraAgora = 0.6f;
         }
         tokenSprite.transform.DOScale(Vector3.one * 1.2f, 0.3f).SetEase(Ease.OutBounce).OnComplete(() =>
         {

@@ -311,8 +311,8 @@ public static partial class Scenes
         Console.WriteLine("  objectives: " + string.Join(", ", goals));
         if (LevelInterface.instance && LevelInterface.instance.formLevelCompleted.gameObject.activeSelf)
             Console.WriteLine("  result: " + stats.Stars + " stars, " + stats.MovementsOnLevelCompleted + " moves, " + stats.TimeOnLevelCompleted + " s");
-        if (board.TokenTouch1 && board.TokenTouch1.Anexasdoem)
-            Console.WriteLine("  selected: cell " + board.TokenTouch1.Anexasdoem.Coluna + " " + board.TokenTouch1.Anexasdoem.Linha);
+        if (board.TokenTouch1 && board.TokenTouch1.AnexadoEm)
+            Console.WriteLine("  selected: cell " + board.TokenTouch1.AnexadoEm.Coluna + " " + board.TokenTouch1.AnexadoEm.Linha);
         var arrow = HintArrow.instance;
         if (arrow && arrow.gameObject.activeInHierarchy)
         {

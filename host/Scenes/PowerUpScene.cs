@@ -89,8 +89,8 @@ public static partial class Scenes
         Console.WriteLine("  power-ups: " + string.Join(", ", bar.LevelPowerUpList.Where(p => p && p.PowerUpSave != null).Select(p =>
             p.PowerUp + (p.PowerUpSave.Unlocked ? " " + Math.Min(p.PowerUpSave.Tokens, p.TokensToUnlock) + "/" + p.TokensToUnlock + (p.ReadyForUse ? " ready" : "") + " (level " + p.PowerUpSave.Level + ")" : " locked"))));
         // Each obstacle's stage: the sprite it shows now (rock_02, metal_03, ice_02, bigrock_04_2...).
-        var stages = Board.board.TokenList.Where(t => t && t.Anexasdoem && !t.Anexasdoem.IsInvisibleOrLocked() && ObstacleStage(t) != null)
-            .OrderBy(t => t.Anexasdoem.Linha).ThenBy(t => t.Anexasdoem.Coluna).Select(t => ObstacleStage(t) + " at " + t.Anexasdoem.Coluna + " " + t.Anexasdoem.Linha).ToList();
+        var stages = Board.board.TokenList.Where(t => t && t.AnexadoEm && !t.AnexadoEm.IsInvisibleOrLocked() && ObstacleStage(t) != null)
+            .OrderBy(t => t.AnexadoEm.Linha).ThenBy(t => t.AnexadoEm.Coluna).Select(t => ObstacleStage(t) + " at " + t.AnexadoEm.Coluna + " " + t.AnexadoEm.Linha).ToList();
         if (stages.Count > 0) Console.WriteLine("  obstacles: " + string.Join(", ", stages));
     }
 }

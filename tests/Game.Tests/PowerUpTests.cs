@@ -34,7 +34,7 @@ public class PowerUpTests : GameTest
         Action spy = () =>
         {
             foreach (var t in B.TokenList)
-                if (t.Blocked && t.Anexasdoem) (hit.TryGetValue(t.BlockedReason, out var set) ? set : hit[t.BlockedReason] = new HashSet<(int, int)>()).Add((t.Anexasdoem.Coluna, t.Anexasdoem.Linha));
+                if (t.Blocked && t.AnexadoEm) (hit.TryGetValue(t.BlockedReason, out var set) ? set : hit[t.BlockedReason] = new HashSet<(int, int)>()).Add((t.AnexadoEm.Coluna, t.AnexadoEm.Linha));
         };
         EngineLoop.AfterUpdate += spy;
         try { Run(commands); } finally { EngineLoop.AfterUpdate -= spy; }
@@ -199,7 +199,7 @@ public class PowerUpTests : GameTest
     {
         Play(18, null, LevelPowerUps.Lightning);
         var kind = At(3, 4).TokenID;
-        var same = B.TokenList.Where(t => t.Info.TipoToken == TipoToken.Token && t.TokenID == kind).Select(t => (t.Anexasdoem.Coluna, t.Anexasdoem.Linha));
+        var same = B.TokenList.Where(t => t.Info.TipoToken == TipoToken.Token && t.TokenID == kind).Select(t => (t.AnexadoEm.Coluna, t.AnexadoEm.Linha));
         var expected = new HashSet<(int, int)>(same);
         Assert.Equal(expected, Hits("drag Lightning 3 4")("Lightning"));
     }
@@ -212,9 +212,9 @@ public class PowerUpTests : GameTest
         self.FazShuffleCom(self);
         Assert.DoesNotContain("Exception", Run("wait 4"));
         Assert.Equal(self, At(3, 4));
-        var before = B.TokenList.Where(t => t.Info.TipoToken == TipoToken.Token).ToDictionary(t => t, t => t.Anexasdoem);
+        var before = B.TokenList.Where(t => t.Info.TipoToken == TipoToken.Token).ToDictionary(t => t, t => t.AnexadoEm);
         Run("powerup Whirlwind");
-        Assert.True(before.Count(p => p.Key.Anexasdoem != p.Value) > 30);
+        Assert.True(before.Count(p => p.Key.AnexadoEm != p.Value) > 30);
         Assert.False(LevelPowerUpBar.instance.GetPowerUp(LevelPowerUps.Whirlwind).ReadyForUse);
     }
 
@@ -287,7 +287,7 @@ public class PowerUpTests : GameTest
             Run(Swaps().First(s => s.cleared.All(x => x.c > 3 && x.r < 6)).swap);
             Assert.Equal(n, B.ImpList.Count);
         }
-        var imp = B.ImpList[0].Anexasdoem;
+        var imp = B.ImpList[0].AnexadoEm;
         imp.QuebraSeTiverAlgo();
         imp.QuebraSeTiverAlgo();
         Run("wait 1");

@@ -55,7 +55,7 @@ namespace TWD.UI
                 {
                     this.Token.Burn();
                 }
-                else if ((this.Token.Anexasdoem != null) && !this.Token.Anexasdoem.QuebraSeTiverAlgo(0))
+                else if ((this.Token.AnexadoEm != null) && !this.Token.AnexadoEm.QuebraSeTiverAlgo(0))
                 {
                     this.Token.Mata(1f, true, true);
                 }

@@ -31,9 +31,9 @@ namespace TWD.UI
             TokenDestino = destino;
             // The target stays blocked while the trail flies; KillToken does not clear it.
             TokenDestino.Blocked = true;
-            // The curve first rises from the start point and ends on the Anexasdoem object, so
+            // The curve first rises from the start point and ends on the AnexadoEm object, so
             // that must not be null.
-            Vector3[] waypoints = new Vector3[] { base.transform.position.Translate(-5, 20, 0), TokenDestino.Anexasdoem.transform.position };
+            Vector3[] waypoints = new Vector3[] { base.transform.position.Translate(-5, 20, 0), TokenDestino.AnexadoEm.transform.position };
             base.transform.DOPath(waypoints, 0.4f, PathType.CatmullRom, PathMode.Full3D, 10, null).SetEase<TweenerCore<Vector3, Path, PathOptions>>(Ease.InSine).OnComplete(new TweenCallback(KillToken));
         }
 
