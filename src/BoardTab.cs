@@ -740,7 +740,7 @@ public class BoardTab : MonoBehaviour
         // The six power-up tokens (PowerUpHammer to PowerUpWhirlwind) are the values right after
         // Bigrock_08; this relies on the order of the TipoToken enum. Big-rock pieces are not
         // spawned here: the centre's BigRock pattern below spawns them.
-        if (_save.TipoToken > TipoToken.Bigrock_08 && _save.TipoToken <= TipoToken.Bigrock_08 + 6)
+        if (_save.TipoToken > TipoToken.Bigrock_08 && _save.TipoToken <= TipoToken.PowerUpWhirlwind)
         {
             SpawnToken(false, _save.TipoToken);
         }
