@@ -641,7 +641,7 @@ public class Board : MonoBehaviour
             {
                 if (hit.transform.CompareTag("Token"))
                 {
-                    TouchedToken = (Token)hit.transform.GetComponent<Token>();
+                    TouchedToken = hit.transform.GetComponent<Token>();
 
                     TouchedToken.OnTokenTouch(ref _TokenTouch);
                 }
@@ -655,7 +655,7 @@ public class Board : MonoBehaviour
             {
                 if (hit.transform.CompareTag("Token"))
                 {
-                    TouchedToken = (Token)hit.transform.GetComponent<Token>();
+                    TouchedToken = hit.transform.GetComponent<Token>();
 
                     board.TokenMouseOver = TouchedToken;
 
