@@ -40,21 +40,21 @@ public class BoardCamera : MonoBehaviour
 		this.selectedCamera.transform.position = new Vector3(this.selectedCamera.transform.position.x - gesture.swipeVector.normalized.x * 10f, this.selectedCamera.transform.position.y - gesture.swipeVector.normalized.y * 10f, -10f);
 		// UpBound is the smaller y value and DownBound the larger, so y ends up clamped to [-194,
 		// 130] with the defaults. X is clamped to [LeftBound, RightBound].
-		if (this.selectedCamera.transform.position.y < (float)this.UpBound)
+		if (this.selectedCamera.transform.position.y < this.UpBound)
 		{
-			this.selectedCamera.transform.position = new Vector3(this.selectedCamera.transform.position.x, (float)this.UpBound, -10f);
+			this.selectedCamera.transform.position = new Vector3(this.selectedCamera.transform.position.x, this.UpBound, -10f);
 		}
-		if (this.selectedCamera.transform.position.y > (float)this.DownBound)
+		if (this.selectedCamera.transform.position.y > this.DownBound)
 		{
-			this.selectedCamera.transform.position = new Vector3(this.selectedCamera.transform.position.x, (float)this.DownBound, -10f);
+			this.selectedCamera.transform.position = new Vector3(this.selectedCamera.transform.position.x, this.DownBound, -10f);
 		}
-		if (this.selectedCamera.transform.position.x < (float)this.LeftBound)
+		if (this.selectedCamera.transform.position.x < this.LeftBound)
 		{
-			this.selectedCamera.transform.position = new Vector3((float)this.LeftBound, this.selectedCamera.transform.position.y, -10f);
+			this.selectedCamera.transform.position = new Vector3(this.LeftBound, this.selectedCamera.transform.position.y, -10f);
 		}
-		if (this.selectedCamera.transform.position.x > (float)this.RightBound)
+		if (this.selectedCamera.transform.position.x > this.RightBound)
 		{
-			this.selectedCamera.transform.position = new Vector3((float)this.RightBound, this.selectedCamera.transform.position.y, -10f);
+			this.selectedCamera.transform.position = new Vector3(this.RightBound, this.selectedCamera.transform.position.y, -10f);
 		}
 	}
 
