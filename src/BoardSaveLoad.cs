@@ -126,21 +126,21 @@ public class BoardSaveLoad
         // so there the Expert argument never changes which file is read.
         string path = Main.main.Config.LevelEditor ? string.Format("{0}{1}{2}{3}.txt", Path.Combine(Main.main.SaveFolder, "levels/"), _level < 10 ? "00" : _level < 100 ? "0" : "", _level, Expert ? "e" : "") : string.Format("Levels/{0}{1}", _level < 10 ? "00" : _level < 100 ? "0" : "", _level);
 
-        byte[] executableData = null;
+        byte[] levelData = null;
         if (Main.main.Config.LevelEditor)
         {
             if (!File.Exists(path)) return false;
-            executableData = File.ReadAllBytes(path);
+            levelData = File.ReadAllBytes(path);
         }
         else
         {
             var levelfile = Resources.Load(path, typeof(TextAsset)) as TextAsset;
-            if (levelfile != null) executableData = levelfile.bytes;
+            if (levelfile != null) levelData = levelfile.bytes;
         }
 
-        if (executableData == null) return false;
+        if (levelData == null) return false;
 
-        BoardSaveLoad BSL = JsonUtility.FromJson<BoardSaveLoad>(Encoding.UTF8.GetString(executableData, 0, executableData.Length));
+        BoardSaveLoad BSL = JsonUtility.FromJson<BoardSaveLoad>(Encoding.UTF8.GetString(levelData, 0, levelData.Length));
 
         Board.board.Info = BSL.Info;
         Board.board.Configuration = BSL.Configuration;
