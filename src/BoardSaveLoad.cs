@@ -96,13 +96,8 @@ public class BoardSaveLoad
         LevelItems = _board.LevelItems;
         BoardTabs = new List<BoardTabSave>();
 
-        var tabs = _board.Tabs;
-        int lastColumn = tabs.GetUpperBound(0);
-        int lastLine = tabs.GetUpperBound(1);
-        for (int column = tabs.GetLowerBound(0); column <= lastColumn; column++)
-        for (int line = tabs.GetLowerBound(1); line <= lastLine; line++)
+        foreach (BoardTab tab in _board.Tabs)
         {
-            BoardTab tab = tabs[column, line];
             if (tab.Visible) BoardTabs.Add(new BoardTabSave(tab));
         }
     }
