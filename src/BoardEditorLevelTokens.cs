@@ -86,11 +86,11 @@ public class BoardEditorLevelTokens
     private void UpdateToken(Image token, string _token)
     {
         token.gameObject.SetActive(true);
-        foreach (Sprite VARIABLE in TokenSprites)
+        foreach (Sprite sprite in TokenSprites)
         {
-            if (VARIABLE.name == _token)
+            if (sprite.name == _token)
             {
-                token.sprite = VARIABLE;
+                token.sprite = sprite;
                 return;
             }
         }

@@ -32,13 +32,13 @@ public class EditorLevelItems : MonoBehaviour
         int y = -28;
         foreach (var sprite in Sprites)
         {
-            GameObject obj = Instantiate(Prefab);
-            obj.name = "btLevelItem";
-            obj.GetComponent<RectTransform>().SetParent(Content);
-            obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
-            obj.GetComponent<EditorLevelItem>().Image.sprite   = sprite;
-            obj.GetComponent<Toggle>().group = ToggleGroup;
-            LevelItems.Add(obj.GetComponent<EditorLevelItem>());
+            GameObject btn = Instantiate(Prefab);
+            btn.name = "btLevelItem";
+            btn.GetComponent<RectTransform>().SetParent(Content);
+            btn.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
+            btn.GetComponent<EditorLevelItem>().Image.sprite   = sprite;
+            btn.GetComponent<Toggle>().group = ToggleGroup;
+            LevelItems.Add(btn.GetComponent<EditorLevelItem>());
             if (x == -68) x = 71;
             else
             {

@@ -21,13 +21,13 @@ public class EditorLevelObjectives : MonoBehaviour
         // quantity right now.
         Board.board.Info.TotalObjectivesNoLevelItem = 0;
 
-        foreach (GameObject gameObject in Objectives)
-            if (gameObject.transform.localScale != Vector3.zero)
+        foreach (GameObject objective in Objectives)
+            if (objective.transform.localScale != Vector3.zero)
             {
-                if (gameObject.GetComponent<EditorBoardObjective>().Objective.Qtde > 0)
+                if (objective.GetComponent<EditorBoardObjective>().Objective.Qtde > 0)
                     Board.board.Info.TotalObjectivesNoLevelItem++;
 
-                gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(x, y);
+                objective.GetComponent<RectTransform>().anchoredPosition = new Vector3(x, y);
                 y                                                         -= 34;
             }
     }

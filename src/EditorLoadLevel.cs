@@ -32,9 +32,9 @@ public class EditorLoadLevel : MonoBehaviour
         }
         Debug.Log(path);
         DirectoryInfo dir = new DirectoryInfo(path);
-        foreach (var VARIABLE in dir.GetFiles("*.txt"))
+        foreach (var file in dir.GetFiles("*.txt"))
         {
-            string arqName = Path.GetFileNameWithoutExtension(VARIABLE.Name);
+            string arqName = Path.GetFileNameWithoutExtension(file.Name);
             // Any "e" in the file name marks it expert and is removed. The remaining name must
             // parse as an integer, or int.Parse throws.
             bool   Expert  = arqName.Contains("e");

@@ -391,9 +391,9 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         // The targets are copied into a separate list, so later changes to TokensAfetados do not
         // affect this use.
         ToKill.AddRange(LevelPowerUpBar.instance.TokensAfetados);
-        foreach (var VARIABLE in ToKill)
+        foreach (var token in ToKill)
         {
-            VARIABLE.SetBlocked("Lightning");
+            token.SetBlocked("Lightning");
         }
 
         transform.DOScale(new Vector3(1.1f, 1.1f, 1.1f), 0.2f).SetLoops(4, LoopType.Yoyo).SetEase(Ease.InOutBounce);
@@ -425,9 +425,9 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         BackToStartPosition();
         // Mata runs only after every bolt hit has been queued; the shrink tweens started in
         // OnComplete are still running at this point.
-        foreach (var VARIABLE in ToKill)
+        foreach (var token in ToKill)
         {
-            VARIABLE.Mata(1);
+            token.Mata(1);
         }
 
         yield return new WaitForSeconds(1f);
