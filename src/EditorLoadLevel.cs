@@ -40,7 +40,7 @@ public class EditorLoadLevel : MonoBehaviour
             bool   Expert  = arqName.Contains("e");
             arqName = arqName.Replace("e", "");
 
-            GameObject btn = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/btLoadLevel"));
+            GameObject btn = Instantiate(Resources.Load<GameObject>("Prefabs/btLoadLevel"));
             btn.transform.SetParent(Expert ? ButtonsExpert.transform : Buttons.transform);
             btn.GetComponent<RectTransform>().localScale = Vector3.one;
             btn.GetComponent<Image>().sprite             = base_blue;

@@ -34,7 +34,7 @@ public class EditorSaveLevel : MonoBehaviour
         // an existing file, and black an empty slot.
         for (int i = 1; i <= 150; i++)
         {
-            GameObject btn = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/btSaveLevel"), Buttons.transform);
+            GameObject btn = Instantiate(Resources.Load<GameObject>("Prefabs/btSaveLevel"), Buttons.transform);
             
             btn.GetComponent<RectTransform>().localScale = Vector3.one;
 
@@ -61,7 +61,7 @@ public class EditorSaveLevel : MonoBehaviour
             btn.GetComponentInChildren<TextMeshProUGUI>().text   = i.ToString();
             btn.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             
-            btn = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/btSaveLevel"), ButtonsExpert.transform);
+            btn = Instantiate(Resources.Load<GameObject>("Prefabs/btSaveLevel"), ButtonsExpert.transform);
             
             btn.GetComponent<RectTransform>().localScale = Vector3.one;
 

@@ -440,10 +440,8 @@ public class LevelInterface : MonoBehaviour
     {
         foreach (Token token in Board.board.TokenList)
         {
-            var t = token as Component;
-
-            t.gameObject.layer = LayerMask.NameToLayer("Board");
-            foreach (Transform child in t.transform.GetComponentsInChildren<Transform>())
+            token.gameObject.layer = LayerMask.NameToLayer("Board");
+            foreach (Transform child in token.transform.GetComponentsInChildren<Transform>())
             {
                 child.gameObject.layer = LayerMask.NameToLayer("Board");
             }

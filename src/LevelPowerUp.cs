@@ -460,7 +460,6 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                 if (tokenToKill)
                 {
                     ItemSpriteRect.DOLocalRotate(new Vector3(0, 0, 70f), 0.3f).SetEase(Ease.OutBounce);
-                    var Kill = tokenToKill;
                     ItemSpriteRect.transform.DOMove(
                         Board.board.BoardToInterfacePos(
                             GameUtils.Translate(tokenToKill.transform.position, 20, 30, 0)), 0.3f);
@@ -468,22 +467,22 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                     yield return new WaitForSeconds(0.3f);
                     // NaoPodeChecarQuebraAgora is reset to 0 before QuebraSeTiverAlgo is called;
                     // the break runs only when CheckPreso returns false.
-                    Kill.Anexasdoem.NaoPodeChecarQuebraAgora = 0;
-                    if (!Kill.Anexasdoem.Token.CheckPreso())
+                    tokenToKill.Anexasdoem.NaoPodeChecarQuebraAgora = 0;
+                    if (!tokenToKill.Anexasdoem.Token.CheckPreso())
                     {
-                        Kill.Anexasdoem.QuebraSeTiverAlgo();
+                        tokenToKill.Anexasdoem.QuebraSeTiverAlgo();
                     }
 
                     MasterAudio.PlaySound("sfx_hammer");
                     ItemSpriteRect.DOLocalRotate(Vector3.zero, 0.2f).SetDelay(0.1f).SetEase(Ease.OutSine);
 
                     yield return new WaitForSeconds(0.5f);
-                    Repete = Kill.Anexasdoem != null
+                    Repete = tokenToKill.Anexasdoem != null
                              && ((OldPresoPattern != TabObstacle.None
                                   && OldPresoPattern != TabObstacle.Chain
-                                  && Kill.PresoPattern != TabObstacle.None)
-                                 || (int) Kill.Info.TipoToken >= 18
-                                 || Kill.Info.TipoToken == TipoToken.Rock);
+                                  && tokenToKill.PresoPattern != TabObstacle.None)
+                                 || (int) tokenToKill.Info.TipoToken >= 18
+                                 || tokenToKill.Info.TipoToken == TipoToken.Rock);
                 }
             }
         }

@@ -146,7 +146,7 @@ public class formLevelCompleted : MonoBehaviour {
             LevelTime = Mathf.Clamp(LevelTime + (Time.deltaTime * Turbo), 0f, 1f);
 
             // Example: 125 seconds at progress 1 shows "2:05".
-            TimeSpan span = TimeSpan.FromSeconds((float)(((float)Board.board.Statistics.TimePlaying) * LevelTime));
+            TimeSpan span = TimeSpan.FromSeconds(Board.board.Statistics.TimePlaying * LevelTime);
             lbTime.text = String.Format("{0}:{1:D2}", span.Minutes, span.Seconds);
 
             DarkTonic.MasterAudio.MasterAudio.PlaySound("sfx-results-number-increase");
