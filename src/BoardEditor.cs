@@ -833,8 +833,8 @@ public class BoardEditor : MonoBehaviour
 		else
 		{
 			SaveOk();
-			// Difficulty is cast from 1 for expert and 0 for casual.
-			Main.main.Player.SaveData.Difficulty = (Difficulty)(Board.board.Info.Expert ? 1 : 0);
+			// An expert level is played on Expert difficulty and any other on Casual.
+			Main.main.Player.SaveData.Difficulty = Board.board.Info.Expert ? Difficulty.Expert : Difficulty.Casual;
 			LoadingScreen.LoadLevel("level");
 		}
 	}

@@ -481,7 +481,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                              && ((OldPresoPattern != TabObstacle.None
                                   && OldPresoPattern != TabObstacle.Chain
                                   && tokenToKill.PresoPattern != TabObstacle.None)
-                                 || (int) tokenToKill.Info.TipoToken >= 18
+                                 || tokenToKill.Info.TipoToken >= TipoToken.Bigrock_01
                                  || tokenToKill.Info.TipoToken == TipoToken.Rock);
                 }
             }

@@ -66,7 +66,7 @@ namespace TWD.UI
             this.Lerp = 0f;
             // Int overloads of Random.Range exclude the maximum, so drift is -40 to 39, spin -150
             // to 149, and the rise 50 to 149 units.
-            this.RandomPosition = UnityEngine.Random.Range(-40, 0x28);
+            this.RandomPosition = UnityEngine.Random.Range(-40, 40);
             this.XRot = UnityEngine.Random.Range(-150, 150);
             this.YRot = UnityEngine.Random.Range(-150, 150);
             this.PullDown = false;
