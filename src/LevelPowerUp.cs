@@ -391,9 +391,9 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         // The targets are copied into a separate list, so later changes to TokensAfetados do not
         // affect this use.
         ToKill.AddRange(LevelPowerUpBar.instance.TokensAfetados);
-        foreach (var VARIABLE in ToKill)
+        foreach (var token in ToKill)
         {
-            VARIABLE.SetBlocked("Lightning");
+            token.SetBlocked("Lightning");
         }
 
         transform.DOScale(new Vector3(1.1f, 1.1f, 1.1f), 0.2f).SetLoops(4, LoopType.Yoyo).SetEase(Ease.InOutBounce);
@@ -425,9 +425,9 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         BackToStartPosition();
         // Mata runs only after every bolt hit has been queued; the shrink tweens started in
         // OnComplete are still running at this point.
-        foreach (var VARIABLE in ToKill)
+        foreach (var token in ToKill)
         {
-            VARIABLE.Mata(1);
+            token.Mata(1);
         }
 
         yield return new WaitForSeconds(1f);
@@ -460,7 +460,6 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                 if (tokenToKill)
                 {
                     ItemSpriteRect.DOLocalRotate(new Vector3(0, 0, 70f), 0.3f).SetEase(Ease.OutBounce);
-                    var Kill = tokenToKill;
                     ItemSpriteRect.transform.DOMove(
                         Board.board.BoardToInterfacePos(
                             GameUtils.Translate(tokenToKill.transform.position, 20, 30, 0)), 0.3f);
@@ -468,22 +467,22 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                     yield return new WaitForSeconds(0.3f);
                     // NaoPodeChecarQuebraAgora is reset to 0 before QuebraSeTiverAlgo is called;
                     // the break runs only when CheckPreso returns false.
-                    Kill.AnexadoEm.NaoPodeChecarQuebraAgora = 0;
-                    if (!Kill.AnexadoEm.Token.CheckPreso())
+                    tokenToKill.AnexadoEm.NaoPodeChecarQuebraAgora = 0;
+                    if (!tokenToKill.AnexadoEm.Token.CheckPreso())
                     {
-                        Kill.AnexadoEm.QuebraSeTiverAlgo();
+                        tokenToKill.AnexadoEm.QuebraSeTiverAlgo();
                     }
 
                     MasterAudio.PlaySound("sfx_hammer");
                     ItemSpriteRect.DOLocalRotate(Vector3.zero, 0.2f).SetDelay(0.1f).SetEase(Ease.OutSine);
 
                     yield return new WaitForSeconds(0.5f);
-                    Repete = Kill.AnexadoEm != null
+                    Repete = tokenToKill.AnexadoEm != null
                              && ((OldPresoPattern != TabObstacle.None
                                   && OldPresoPattern != TabObstacle.Chain
-                                  && Kill.PresoPattern != TabObstacle.None)
-                                 || (int) Kill.Info.TipoToken >= 18
-                                 || Kill.Info.TipoToken == TipoToken.Rock);
+                                  && tokenToKill.PresoPattern != TabObstacle.None)
+                                 || tokenToKill.Info.TipoToken >= TipoToken.Bigrock_01
+                                 || tokenToKill.Info.TipoToken == TipoToken.Rock);
                 }
             }
         }
