@@ -418,15 +418,15 @@ public class BaseSaveData
     {
         // True when some player's name equals text exactly, using an ordinal, case-sensitive
         // compare. The first match ends the loop.
-        bool _naoexiste = false;
+        bool _existe = false;
         foreach (Player player in playerList)
             if (player.SaveData.Name == text)
             {
-                _naoexiste = true;
+                _existe = true;
                 break;
             }
 
-        return _naoexiste;
+        return _existe;
     }
 }
 
