@@ -70,15 +70,15 @@ public class Main : MainBase
         {
             Debug.Log("Loading Previous Saved Game");
             string SaveFile = Path.Combine(Main.main.SaveFolder, "save.sav");
-            string decrypted = "";
+            string json = "";
 
             try
             {
                 byte[] data = File.ReadAllBytes(SaveFile);
-                decrypted = Encoding.UTF8.GetString(data, 0, data.Length);
+                json = Encoding.UTF8.GetString(data, 0, data.Length);
                 // Overwrites fields in the existing SaveData, so fields missing from the file keep
                 // their current values.
-                JsonUtility.FromJsonOverwrite(decrypted, this.SaveData);
+                JsonUtility.FromJsonOverwrite(json, this.SaveData);
 
                 // Full-screen setting from the save is not applied on the Windows Store publisher.
                 if (this.Config.Publisher != Publisher.WindowsStore)
@@ -95,7 +95,7 @@ public class Main : MainBase
             {
                 // A corrupt or unreadable file is logged with its text, and loading carries on
                 // with whatever SaveData held.
-                Debug.LogException(new Exception("Error Loading Game - " + ex.Message + " - Load Data = " + decrypted, ex));
+                Debug.LogException(new Exception("Error Loading Game - " + ex.Message + " - Load Data = " + json, ex));
             }
         }
         else
