@@ -578,8 +578,7 @@ public class MainBase : MonoBehaviour
         BuildVersion.transform.parent.gameObject.SetActive(ShowBuildVersion);
         Debug.Log(BuildVersionText);
 
-        var message = "Game Started";
-        UnityEngine.Analytics.Analytics.CustomEvent(message, new Dictionary<string, object>
+        UnityEngine.Analytics.Analytics.CustomEvent("Game Started", new Dictionary<string, object>
         {
             {"Publisher", Main.main.Config.Publisher.ToString()},
         });
