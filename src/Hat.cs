@@ -51,9 +51,9 @@ public class Hat : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 			yield return new WaitForSeconds(1.6f);
 			// Random.Range with ints leaves out the top value, so this waits 3 to 9 whole seconds.
-			yield return new WaitForSeconds((float)UnityEngine.Random.Range(3, 10));
+			yield return new WaitForSeconds(UnityEngine.Random.Range(3, 10));
 			base.transform.DOLocalMoveY(30f, 2f, false).SetRelative(true).SetEase(Ease.InOutSine);
-			yield return new WaitForSeconds((float)UnityEngine.Random.Range(2, 5));
+			yield return new WaitForSeconds(UnityEngine.Random.Range(2, 5));
 		}
 	}
 

@@ -281,7 +281,7 @@ public class Map : MonoBehaviour
         InfoCanvasGroup.gameObject.SetActive(true);
 
         // Places the info panel 125 units above the hovered button.
-        InfoCanvasGroup.GetComponent<RectTransform>().anchoredPosition = (Vector2)GameUtils.Translate(Position, 0, 125, 0);
+        InfoCanvasGroup.GetComponent<RectTransform>().anchoredPosition = GameUtils.Translate(Position, 0, 125, 0);
     }
 
     bool ShowDemoMessage()
