@@ -3,16 +3,13 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 
-// Token: 0x02000266 RID: 614
 public class Hat : MonoBehaviour
 {
-	// Token: 0x06001A42 RID: 6722 RVA: 0x00016C9A File Offset: 0x00014E9A
 	private void Awake()
 	{
 		this.OriginalPosition = base.transform.localPosition;
 	}
 
-	// Token: 0x06001A43 RID: 6723 RVA: 0x00016CAD File Offset: 0x00014EAD
 	private void OnDisable()
 	{
 		// The coroutine starts new tweens in a loop, so it must be stopped before the tweens are
@@ -26,13 +23,11 @@ public class Hat : MonoBehaviour
 		base.transform.localPosition = this.OriginalPosition;
 	}
 
-	// Token: 0x06001A44 RID: 6724 RVA: 0x00016CD2 File Offset: 0x00014ED2
 	private void OnEnable()
 	{
 		this.animationRoutine = base.StartCoroutine(this.AnimateHat());
 	}
 
-	// Token: 0x06001A45 RID: 6725 RVA: 0x000C9218 File Offset: 0x000C7418
 	public void Update()
 	{
 		// The line runs from a point off the parent to the point below TeiaPonto.
@@ -40,7 +35,6 @@ public class Hat : MonoBehaviour
 		this.Teia.SetPosition(1, GameUtils.Translate(this.TeiaPonto.transform.position, 0, -10, 0));
 	}
 
-	// Token: 0x06001A46 RID: 6726 RVA: 0x00016CE1 File Offset: 0x00014EE1
 	private IEnumerator AnimateHat()
 	{
 		base.transform.DOLocalRotate(new Vector3(0f, 0f, -5f), 1.5f, RotateMode.Fast).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetDelay(0.5f);
@@ -57,13 +51,10 @@ public class Hat : MonoBehaviour
 		}
 	}
 
-	// Token: 0x04001EBF RID: 7871
 	public LineRenderer Teia;
 
-	// Token: 0x04001EC0 RID: 7872
 	public GameObject TeiaPonto;
 
-	// Token: 0x04001EC1 RID: 7873
 	public Vector3 OriginalPosition;
 
 	private Coroutine animationRoutine;
