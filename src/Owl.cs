@@ -4,20 +4,16 @@ using DarkTonic.MasterAudio;
 using DG.Tweening;
 using UnityEngine;
 
-// Token: 0x02000254 RID: 596
 public class Owl : MonoBehaviour
 {
-	// Token: 0x060019C2 RID: 6594 RVA: 0x000BFAAC File Offset: 0x000BDCAC
 	private void Start()
 	{
 	}
 
-	// Token: 0x060019C3 RID: 6595 RVA: 0x000BFAAC File Offset: 0x000BDCAC
 	private void Update()
 	{
 	}
 
-	// Token: 0x060019C4 RID: 6596 RVA: 0x000166A1 File Offset: 0x000148A1
 	public void OnEnable()
 	{
 		this.animationRoutine = base.StartCoroutine(this.AnimateOwl());
@@ -25,7 +21,6 @@ public class Owl : MonoBehaviour
 		base.transform.localEulerAngles = new Vector3(0f, 0f, -3f);
 	}
 
-	// Token: 0x060019C5 RID: 6597 RVA: 0x000166CE File Offset: 0x000148CE
 	private IEnumerator AnimateOwl()
 	{
 		for (;;)
@@ -42,7 +37,6 @@ public class Owl : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060019C6 RID: 6598 RVA: 0x000C0BC4 File Offset: 0x000BEDC4
 	public void OnMouseDown()
 	{
 		// The Animating flag stops repeated clicks from stacking scale tweens and sounds.
@@ -57,7 +51,6 @@ public class Owl : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060019C7 RID: 6599 RVA: 0x000166DD File Offset: 0x000148DD
 	public void OnDisable()
 	{
 		if (this.animationRoutine != null)
@@ -70,10 +63,8 @@ public class Owl : MonoBehaviour
 		this.Tweener.Kill(false);
 	}
 
-	// Token: 0x04001E23 RID: 7715
 	public Tweener Tweener;
 
-	// Token: 0x04001E24 RID: 7716
 	public bool Animating;
 
 	private Coroutine animationRoutine;

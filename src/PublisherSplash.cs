@@ -4,10 +4,8 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// Token: 0x0200013A RID: 314
 public class PublisherSplash : MonoBehaviour
 {
-	// Token: 0x06000D3F RID: 3391 RVA: 0x000661F0 File Offset: 0x000643F0
 	private void Start()
 	{
 		this.Splash1File = Application.streamingAssetsPath + "/splash1.jpg";
@@ -24,7 +22,6 @@ public class PublisherSplash : MonoBehaviour
 		base.StartCoroutine(this.LoadSplash());
 	}
 
-	// Token: 0x06000D40 RID: 3392 RVA: 0x0000A1F8 File Offset: 0x000083F8
 	private IEnumerator LoadSplash1()
 	{
 		// Paths with a scheme, as StreamingAssets has on some platforms, must go through WWW;
@@ -57,7 +54,6 @@ public class PublisherSplash : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06000D41 RID: 3393 RVA: 0x0000A207 File Offset: 0x00008407
 	private IEnumerator LoadSplash2()
 	{
 		if (this.Splash2File.Contains("://"))
@@ -83,7 +79,6 @@ public class PublisherSplash : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06000D42 RID: 3394 RVA: 0x0000A216 File Offset: 0x00008416
 	private IEnumerator LoadSplash3()
 	{
 		if (this.Splash3File.Contains("://"))
@@ -109,7 +104,6 @@ public class PublisherSplash : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06000D43 RID: 3395 RVA: 0x00066338 File Offset: 0x00064538
 	private void Update()
 	{
 		if (!this.Completed)
@@ -154,21 +148,18 @@ public class PublisherSplash : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000D44 RID: 3396 RVA: 0x0000A225 File Offset: 0x00008425
 	private void ShowSplash3()
 	{
 		this.SplashSprites.sprite = this.Splash3;
 		this.Black.FadeOut();
 	}
 
-	// Token: 0x06000D45 RID: 3397 RVA: 0x0000A243 File Offset: 0x00008443
 	private void ShowSplash2()
 	{
 		this.SplashSprites.sprite = this.Splash2;
 		this.Black.FadeOut();
 	}
 
-	// Token: 0x06000D46 RID: 3398 RVA: 0x0000A261 File Offset: 0x00008461
 	public void GoToMenu()
 	{
 		// Lets the scene held back in LoadSplash activate; it needs LoadSplash to have already
@@ -176,7 +167,6 @@ public class PublisherSplash : MonoBehaviour
 		this.async.allowSceneActivation = true;
 	}
 
-	// Token: 0x06000D47 RID: 3399 RVA: 0x0000A26F File Offset: 0x0000846F
 	private IEnumerator LoadSplash()
 	{
 		this.async = SceneManager.LoadSceneAsync("splash");
@@ -188,45 +178,31 @@ public class PublisherSplash : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x04000FAA RID: 4010
 	public SpriteFadeInOut Black;
 
-	// Token: 0x04000FAB RID: 4011
 	private bool Completed;
 
-	// Token: 0x04000FAC RID: 4012
 	private float Delay;
 
-	// Token: 0x04000FAD RID: 4013
 	public Sprite Splash1;
 
-	// Token: 0x04000FAE RID: 4014
 	private string Splash1File;
 
-	// Token: 0x04000FAF RID: 4015
 	public Sprite Splash2;
 
-	// Token: 0x04000FB0 RID: 4016
 	private string Splash2File;
 
-	// Token: 0x04000FB1 RID: 4017
 	public Sprite Splash3;
 
-	// Token: 0x04000FB2 RID: 4018
 	private string Splash3File;
 
-	// Token: 0x04000FB3 RID: 4019
 	public SpriteRenderer SplashSprites;
 
-	// Token: 0x04000FB4 RID: 4020
 	private AsyncOperation async;
 
-	// Token: 0x04000FB6 RID: 4022
 	public bool LoadingMain = true;
 
-	// Token: 0x04000FB7 RID: 4023
 	public bool PodeSair;
 
-	// Token: 0x04000FB8 RID: 4024
 	public int SplashNow = 1;
 }

@@ -5,10 +5,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Token: 0x02000123 RID: 291
 public class formBuy : MonoBehaviour
 {
-	// Token: 0x06000B90 RID: 2960 RVA: 0x00056668 File Offset: 0x00054868
 	private void Start()
 	{
 		this.labelPrice.text = this.Price.ToString();
@@ -17,7 +15,6 @@ public class formBuy : MonoBehaviour
 		this.btBuy.interactable = true;
 	}
 
-	// Token: 0x06000B91 RID: 2961 RVA: 0x000566B4 File Offset: 0x000548B4
 	public void Show(StoreButton _button, Vector3 _position)
 	{
 		Main.main.SetBlockedUITickCount(0.5f);
@@ -82,7 +79,6 @@ public class formBuy : MonoBehaviour
 		MasterAudio.PlaySound("sfx-frame-show", 1f, null, 0f);
 	}
 
-	// Token: 0x06000B92 RID: 2962 RVA: 0x00056C4C File Offset: 0x00054E4C
 	public void Change()
 	{
 		// The old choice is kept so the swap sound plays only when the variant really changed.
@@ -111,7 +107,6 @@ public class formBuy : MonoBehaviour
 		Main.main.Save();
 	}
 
-	// Token: 0x06000B93 RID: 2963 RVA: 0x00056D3C File Offset: 0x00054F3C
 	public void Buy()
 	{
 		// Gold is taken here and saved below; with too little gold nothing changes but the hint.
@@ -195,7 +190,6 @@ public class formBuy : MonoBehaviour
 		});
 	}
 
-	// Token: 0x06000B94 RID: 2964 RVA: 0x00057228 File Offset: 0x00055428
 	public void Close()
 	{
 		this.btBuy.interactable = false;
@@ -208,57 +202,40 @@ public class formBuy : MonoBehaviour
 		});
 	}
 
-	// Token: 0x04000CA2 RID: 3234
 	[Header("Editor")]
 	public Toggle Item1;
 
-	// Token: 0x04000CA3 RID: 3235
 	public Toggle Item2;
 
-	// Token: 0x04000CA4 RID: 3236
 	public Toggle Item3;
 
-	// Token: 0x04000CA5 RID: 3237
 	public Image Item1Image;
 
-	// Token: 0x04000CA6 RID: 3238
 	public Image Item2Image;
 
-	// Token: 0x04000CA7 RID: 3239
 	public Image Item3Image;
 
-	// Token: 0x04000CA8 RID: 3240
 	public TextMeshProUGUI labelPrice;
 
-	// Token: 0x04000CA9 RID: 3241
 	public TextMeshProUGUI labelNeedMore;
 
-	// Token: 0x04000CAA RID: 3242
 	public TextMeshProUGUI labelTitle;
 
-	// Token: 0x04000CAB RID: 3243
 	public TextMeshProUGUI labelDescription;
 
-	// Token: 0x04000CAC RID: 3244
 	public CanvasGroup BuyItems;
 
-	// Token: 0x04000CAD RID: 3245
 	public Button btBuy;
 
-	// Token: 0x04000CAE RID: 3246
 	public Button btChange;
 
-	// Token: 0x04000CAF RID: 3247
 	public CanvasGroup CoinPrice;
 
-	// Token: 0x04000CB0 RID: 3248
 	public CanvasGroup CoinNeedMore;
 
-	// Token: 0x04000CB1 RID: 3249
 	[Header("Config")]
 	public int Price = 200;
 
-	// Token: 0x04000CB2 RID: 3250
 	[Header("Runtime")]
 	public StoreButton StoreButton;
 }
