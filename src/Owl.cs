@@ -28,7 +28,7 @@ public class Owl : MonoBehaviour
 			this.Tweener = base.transform.DOLocalRotate(new Vector3(0f, 0f, 3f), 2f, RotateMode.Fast).SetEase(Ease.InOutSine).SetLoops(2, LoopType.Yoyo);
 			// Each sway takes 4 s (2 s out, 2 s back); the wait is 4 to 6 s, since the integer
 			// range leaves out 3.
-			yield return new WaitForSeconds(4f + (float)UnityEngine.Random.Range(0, 3));
+			yield return new WaitForSeconds(4f + UnityEngine.Random.Range(0, 3));
 			// Range(0,100) < 30 gives a 30% chance of a hoot per sway.
 			if (UnityEngine.Random.Range(0, 100) < 30)
 			{

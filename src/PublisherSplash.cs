@@ -35,7 +35,7 @@ public class PublisherSplash : MonoBehaviour
 			www.Dispose();
 			if (texture)
 			{
-				this.Splash1 = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash1 = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		else
@@ -45,7 +45,7 @@ public class PublisherSplash : MonoBehaviour
 			if (File.Exists(this.Splash1File))
 			{
 				ImageConversion.LoadImage(texture2D, File.ReadAllBytes(this.Splash1File));
-				this.Splash1 = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash1 = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		// Only the first splash is put on screen here; the second and third are shown later by the
@@ -64,7 +64,7 @@ public class PublisherSplash : MonoBehaviour
 			www.Dispose();
 			if (texture)
 			{
-				this.Splash2 = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash2 = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		else
@@ -73,7 +73,7 @@ public class PublisherSplash : MonoBehaviour
 			if (File.Exists(this.Splash2File))
 			{
 				ImageConversion.LoadImage(texture2D, File.ReadAllBytes(this.Splash2File));
-				this.Splash2 = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash2 = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		yield break;
@@ -89,7 +89,7 @@ public class PublisherSplash : MonoBehaviour
 			www.Dispose();
 			if (texture)
 			{
-				this.Splash3 = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash3 = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		else
@@ -98,7 +98,7 @@ public class PublisherSplash : MonoBehaviour
 			if (File.Exists(this.Splash3File))
 			{
 				ImageConversion.LoadImage(texture2D, File.ReadAllBytes(this.Splash3File));
-				this.Splash3 = Sprite.Create(texture2D, new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), new Vector2(0.5f, 0.5f), 1f);
+				this.Splash3 = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), 1f);
 			}
 		}
 		yield break;

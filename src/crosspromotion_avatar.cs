@@ -54,7 +54,7 @@ public class crosspromotion_avatar : MonoBehaviour {
 		localFile.Dispose();
 		if (t != null) 
 		{
-			Sprite s = Sprite.Create(t as Texture2D, new Rect(0, 0, t.width, t.height), Vector2.zero);
+			Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero);
 			GameImage.sprite = s;
 		}
 	}
@@ -72,7 +72,7 @@ public class crosspromotion_avatar : MonoBehaviour {
 		yield return localFile;
 		var t = localFile.texture;
 		localFile.Dispose();
-		Sprite s = Sprite.Create (t as Texture2D, new Rect (0, 0, t.width, t.height), Vector2.zero);
+		Sprite s = Sprite.Create (t, new Rect (0, 0, t.width, t.height), Vector2.zero);
 		BannerSprite = s;
 		yield return new WaitForFixedUpdate ();
 		// The first tile whose banner finishes loading while nothing is selected becomes the shown

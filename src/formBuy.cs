@@ -182,7 +182,7 @@ public class formBuy : MonoBehaviour
 		this.CoinNeedMore.DOFade(1f, 0.5f);
 		// The shortfall is passed in as the format value; e.g. a price of 200 with 150 gold shows
 		// 50.
-		this.labelNeedMore.SetText(LocalizationManager.GetTranslation("needmorecoins", true, 0, true, false, null, null), (float)(this.Price - Main.main.Player.SaveData.Gold));
+		this.labelNeedMore.SetText(LocalizationManager.GetTranslation("needmorecoins", true, 0, true, false, null, null), this.Price - Main.main.Player.SaveData.Gold);
 		this.CoinPrice.DOFade(1f, 0.5f).SetDelay(3f);
 		this.CoinNeedMore.DOFade(0f, 0.5f).SetDelay(3f).OnComplete(delegate()
 		{
