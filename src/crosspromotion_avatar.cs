@@ -54,8 +54,7 @@ public class crosspromotion_avatar : MonoBehaviour {
 		localFile.Dispose();
 		if (t != null) 
 		{
-			Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero);
-			GameImage.sprite = s;
+			GameImage.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero);
 		}
 	}
 	protected IEnumerator LoadBanner ()
@@ -72,8 +71,7 @@ public class crosspromotion_avatar : MonoBehaviour {
 		yield return localFile;
 		var t = localFile.texture;
 		localFile.Dispose();
-		Sprite s = Sprite.Create (t, new Rect (0, 0, t.width, t.height), Vector2.zero);
-		BannerSprite = s;
+		BannerSprite = Sprite.Create (t, new Rect (0, 0, t.width, t.height), Vector2.zero);
 		yield return new WaitForFixedUpdate ();
 		// The first tile whose banner finishes loading while nothing is selected becomes the shown
 		// one.
