@@ -39,19 +39,19 @@ public class crosspromotion_games : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		var avatarFolderLocal = Path.Combine(Application.streamingAssetsPath, "crosspromotion/") + "games.txt";
-		var avatarFolder = Path.Combine(Application.persistentDataPath, "crosspromotion/games.txt");
+		var bundledGamesList = Path.Combine(Application.streamingAssetsPath, "crosspromotion/") + "games.txt";
+		var downloadedGamesList = Path.Combine(Application.persistentDataPath, "crosspromotion/games.txt");
 		// The downloaded list is used only when flagged as updated and present on disk. Otherwise
 		// the bundled StreamingAssets copy is used, and with neither the main menu loads.
-		if (PlayerPrefs.GetInt("CrossUpdated", 0) == 1 && File.Exists(avatarFolder)) {
-			Folder = Path.GetDirectoryName(avatarFolder);
+		if (PlayerPrefs.GetInt("CrossUpdated", 0) == 1 && File.Exists(downloadedGamesList)) {
+			Folder = Path.GetDirectoryName(downloadedGamesList);
 			CrossFromGameNotInternet = false;
-			StartCoroutine (LoadGames (avatarFolder));
-		} else if (File.Exists (avatarFolderLocal) || avatarFolderLocal.Contains ("://") || avatarFolderLocal.Contains ("jar:")) {
-			IsRunningOnMobile = avatarFolderLocal.Contains ("://") || avatarFolderLocal.Contains ("jar:");
+			StartCoroutine (LoadGames (downloadedGamesList));
+		} else if (File.Exists (bundledGamesList) || bundledGamesList.Contains ("://") || bundledGamesList.Contains ("jar:")) {
+			IsRunningOnMobile = bundledGamesList.Contains ("://") || bundledGamesList.Contains ("jar:");
 			CrossFromGameNotInternet = true;
-			Folder = Path.GetDirectoryName (avatarFolderLocal);
-			StartCoroutine (LoadGames (avatarFolderLocal));
+			Folder = Path.GetDirectoryName (bundledGamesList);
+			StartCoroutine (LoadGames (bundledGamesList));
 		} else {
 			LoadingScreen.LoadLevel("mainmenu");
 		}
