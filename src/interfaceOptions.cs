@@ -103,7 +103,7 @@ public class interfaceOptions : MonoBehaviour
                 labelGameMode.text = I2.Loc.LocalizationManager.GetTranslation("timed");
                 break;
         }
-        // Any difficulty other than dfCasual is shown as "expert".
+        // Any difficulty other than Casual is shown as "expert".
         labelDifficulty.text = I2.Loc.LocalizationManager.GetTranslation((Main.main.Player.SaveData.Difficulty == Difficulty.Casual) ? "casual" : "expert");
     }
 
